@@ -8,23 +8,16 @@ using WelneNia.Controls;
 using System.Windows.Controls;
 using System.ComponentModel;
 using WelneNia.Models;
-using WelneNia.Json_Controller.Getting_Json_Data;
-using WelneNia.Json_Controller;
 using System.Diagnostics;
 using System.Windows;
 using Button = System.Windows.Controls.Button;
 using Microsoft.Web.WebView2.Core;
 using System.IO;
-using WelneNia.Models.Request_Json;
-using Requests = WelneNia.Models.Requests;
-using WelneNia.Models.Responce_Json;
 using System.Windows.Forms;
 using Path = System.IO.Path;
 using TextBox = System.Windows.Controls.TextBox;
 using HorizontalAlignment = System.Windows.HorizontalAlignment;
 using Orientation = System.Windows.Controls.Orientation;
-using MessageBox = WelneNia.Models.MessageBox;
-using WelneNia.Models.Responce_Json.Get_Live_Courses;
 
 namespace WelneNia
 {

@@ -402,7 +402,7 @@ namespace WelneNia
             // for rank requests.
             var result_Ranks = new Hashtable()
             {
-                { "jwt", Settings.Default.CST_ID },
+                { "jwt", Properties.Settings.Default.CST_ID },
                 {"user_id",User_Profile_Details.id },
                 {"course_id" , Course_Details.course_detail.id },
                 {"test_id" , current_stream.id },
@@ -612,7 +612,7 @@ namespace WelneNia
             var current_stream = Current_Selected_Stream;
             var result_Ranks = new Hashtable()
             {
-                { "jwt", Settings.Default.CST_ID },
+                { "jwt", Properties.Settings.Default.CST_ID },
                 {"user_id",User_Profile_Details.id },
                 {"course_id" , Course_Details.course_detail.id },
                 {"test_id" , current_stream.id },
@@ -638,7 +638,7 @@ namespace WelneNia
             var current_stream = Current_Selected_folder;
             var result_Ranks = new Hashtable()
             {
-                { "jwt", Settings.Default.CST_ID },
+                { "jwt", Properties.Settings.Default.CST_ID },
                 {"user_id",User_Profile_Details.id },
                 {"course_id" , Course_Details.course_detail.id },
                 {"test_id" , current_stream.id },
@@ -683,7 +683,7 @@ namespace WelneNia
             }
             var attempt_now = new Hashtable()
             {
-                { "jwt", Settings.Default.CST_ID },
+                { "jwt", Properties.Settings.Default.CST_ID },
                 {"user_id",User_Profile_Details.id },
                 {"course_id" , Course_Details.course_detail.id },
                 {"test_id" , current_stream.id },
@@ -736,7 +736,7 @@ namespace WelneNia
             }
             var attempt_now = new Hashtable()
             {
-                { "jwt", Settings.Default.CST_ID },
+                { "jwt", Properties.Settings.Default.CST_ID },
                 {"user_id",User_Profile_Details.id },
                 {"course_id" , Course_Details.course_detail.id },
                 {"test_id" , current_stream.id },
@@ -937,7 +937,7 @@ namespace WelneNia
             }
             var learn_now = new Hashtable()
             {
-                { "jwt", Settings.Default.CST_ID },
+                { "jwt", Properties.Settings.Default.CST_ID },
                 {"user_id",User_Profile_Details.id },
                 {"course_id" , Course_Details.course_detail.id },
                 {"test_id" , current_stream.id },

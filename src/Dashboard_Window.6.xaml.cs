@@ -1,4 +1,3 @@
-using biTsS.Play;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,25 +7,13 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using WelneNia.Models;
 using WelneNia.Partial_View;
-using WelneNia.Services;
-using WelneNia.Utils;
-using WelneNia.Views;
-using Drm.Client.Models;
-using WebEyeController.Core;
-using WelneNia.Services.Helper;
-using WMPLib;
 using System.ComponentModel;
-using Drm.Client.Services;
-using Drm.Client.Utils;
-using Drm.Client;
-using Drm.Client.API;
 using Newtonsoft.Json;
 using System.Net.Http;
 using Firebase.Database.Query;
 using System.Windows.Threading;
 using System.Reflection.Metadata;
 using System.Security.Policy;
-using Drm.Client.Interface;
 using System.Net.NetworkInformation;
 
 namespace WelneNia
@@ -227,7 +214,7 @@ namespace WelneNia
 
                 // The player is opened through a loading worker. Its work handler goes back to the
                 // UI thread, because it creates windows and shows dialogs.
-                Utils.LoadingBackgroundWorker Play_Live_Video_BackgroundWorker = new Utils.LoadingBackgroundWorker();
+                LoadingBackgroundWorker Play_Live_Video_BackgroundWorker = new LoadingBackgroundWorker();
                 Play_Live_Video_BackgroundWorker.Owner = this;
                 Play_Live_Video_BackgroundWorker.DoWork += Play_Live_Video_DoWork;
                 Play_Live_Video_BackgroundWorker.RunWorkerComplete += Play_Live_Video_RunWorkerComplete;

@@ -20,7 +20,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using WelneNia;
-using WelneNia.Extra_Classes;
 using WelneNia.Models;
 using WelneNia.Partial_View;
 using WinForms = global::System.Windows.Forms;

@@ -65,6 +65,13 @@ namespace WelneNia
             this.filePath = filePath;
         }
 
+        /// <summary>
+        /// For callers that set Owner themselves: with no caller to size to, it is maximized.
+        /// </summary>
+        public LoadingBackgroundWorker() : this((System.Windows.Window)null)
+        {
+        }
+
         public LoadingBackgroundWorker(System.Windows.Window Calling_Window)
         {
             InitializeComponent();

@@ -8,7 +8,7 @@ namespace WelneNia
     using System.Reflection;
     using System.Windows;
     using WelneNia.Models;
-    using WelneNia.Models.Offline_Download;
+    using static WelneNia.Models.Offline_Download;
 
     /// <summary>
     /// Keeps the app's offline records in four SQLite files under one Documents subfolder. Each
@@ -665,7 +665,8 @@ namespace WelneNia
                 cmd.Parameters.AddWithValue("@User_Id", User_Id);
                 // No Read is called before this. The value is what StepCount reports right after
                 // the reader opens, not a COUNT(*) of matching rows.
-                datacount = cmd.ExecuteReader().StepCount;
+                using (var reader = cmd.ExecuteReader())
+                    datacount = reader.StepCount;
                 con.Close();
             }
 
@@ -685,7 +686,8 @@ namespace WelneNia
                 con.Open();
                 var cmd = new System.Data.SQLite.SQLiteCommand("SELECT * FROM DradeZaOfflineVideos WHERE User_ID = @User_Id AND Process = 'Processing'", con);
                 cmd.Parameters.AddWithValue("@User_Id", User_Id);
-                datacount = cmd.ExecuteReader().StepCount;
+                using (var reader = cmd.ExecuteReader())
+                    datacount = reader.StepCount;
                 con.Close();
             }
 
@@ -701,7 +703,8 @@ namespace WelneNia
                 // The argument is compared with the User_ID column, not Course_ID.
                 var cmd = new System.Data.SQLite.SQLiteCommand("SELECT * FROM MycourseData WHERE User_ID= @User_Id", con);
                 cmd.Parameters.AddWithValue("@User_Id", course_id);
-                datacount = cmd.ExecuteReader().StepCount;
+                using (var reader = cmd.ExecuteReader())
+                    datacount = reader.StepCount;
                 con.Close();
             }
 

@@ -233,4 +233,15 @@ namespace WelneNia
             }
         }
     }
+
+    /// <summary>
+    /// The button that closed a MessageBox or RennolixMessageBox.
+    /// </summary>
+    public enum DialogResult
+    {
+        Ok,
+        Yes,
+        No,
+        Cancel
+    }
 }

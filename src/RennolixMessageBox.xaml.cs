@@ -13,6 +13,10 @@ namespace WelneNia {
     /// </summary>
     public partial class RennolixMessageBox : Window {
         public DialogResult DialogResult;
+        /// <summary>
+        /// The buttons asked for; this box shows only its close button.
+        /// </summary>
+        public System.Windows.MessageBoxButton Buttons { get; set; }
         string _Message;
         public string Message {
             get { return this._Message; }

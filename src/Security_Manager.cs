@@ -13,7 +13,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Forms;
 using System.Windows.Threading;
-using biTsSCommonClasses;
 using WelneNia.Models;
 
 namespace WelneNia

@@ -15,7 +15,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using WelneNia.Models;
-using WelneNia.Models.Offline_Download;
+using static WelneNia.Models.Offline_Download;
 using YoutubeExplode;
 using YoutubeExplode.Videos.Streams;
 

@@ -169,7 +169,7 @@ namespace WelneNia
             // Hashtable keeps no key order, so the field order in the serialized JSON is not
             // fixed. The JSON is encrypted and sent as the data query value.
             Hashtable parameters = new Hashtable();
-            parameters.Add("jwt", Settings.Default.CST_ID);
+            parameters.Add("jwt", Properties.Settings.Default.CST_ID);
             parameters.Add("user_id", User_Profile_Details.id);
             parameters.Add("course_id", course_Details.id);
             parameters.Add("name", User_Profile_Details.name);
@@ -280,7 +280,7 @@ namespace WelneNia
         {
             Reset_pdf_UI();
             Hashtable parameters = new Hashtable();
-            parameters.Add("jwt", Settings.Default.CST_ID);
+            parameters.Add("jwt", Properties.Settings.Default.CST_ID);
             parameters.Add("user_id", User_Profile_Details.id);
             parameters.Add("appid", App.clientdetails.appid);
             Shop_Course_Search.Visibility = Visibility.Hidden;

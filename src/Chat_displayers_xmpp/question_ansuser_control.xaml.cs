@@ -13,7 +13,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using WelneNia.Models;
-using WelneNia.Models.websocket_Poll_Model;
+using static WelneNia.Models.websocket_Poll_Model;
 
 namespace WelneNia.Chat_displayers_xmpp
 {

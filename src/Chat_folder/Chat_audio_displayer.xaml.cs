@@ -10,7 +10,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using WelneNia.Models;
-using static WelneNia.NotesPage;
 
 namespace WelneNia.Chat_folder
 {

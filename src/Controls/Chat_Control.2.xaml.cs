@@ -27,7 +27,6 @@ using Firebase.Database;
 using Firebase.Database.Query;
 using uPLibrary.Networking.M2Mqtt;
 using uPLibrary.Networking.M2Mqtt.Messages;
-using WelneNia.Library;
 using WelneNia.Models;
 using Microsoft.Web.WebView2.Wpf;
 using Microsoft.Web.WebView2.Core;
@@ -36,7 +35,7 @@ using System.Windows.Threading;
 using Timer = System.Threading.Timer;
 using TextBlock = Emoji.Wpf.TextBlock;
 using Prop = WelneNia.Properties;
-using WelneNia.Models.websocket_Poll_Model;
+using static WelneNia.Models.websocket_Poll_Model;
 
 namespace WelneNia.Controls
 {

@@ -16,10 +16,9 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Threading;
-using WelneNia.Helpers;
 using WelneNia.Models;
-using WelneNia.Models.LeaderBoardModals;
-using WelneNia.Models.websocket_Poll_Model;
+using static WelneNia.Models.LeaderBoardModals;
+using static WelneNia.Models.websocket_Poll_Model;
 using WelneNia.Properties;
 
 namespace WelneNia.Controls
@@ -702,7 +701,7 @@ namespace WelneNia.Controls
                     UserName = message.Object.name,
                     Message = message.Object.message,
                     Self_Message = message.Object.id == ID,
-                    UserImage = Settings.Default.User_Profile,
+                    UserImage = Properties.Settings.Default.User_Profile,
                     date = "",
                     dateAgo = message.Object.date,
                     Name = thekey,

@@ -13,14 +13,11 @@ using Newtonsoft.Json;
 using System.Windows.Media.Animation;
 using WelneNia.Models;
 using Firebase.Database;
-using WelneNia.Firebase;
 using Firebase.Database.Query;
 using uPLibrary.Networking.M2Mqtt;
 using System.Windows.Threading;
 using Emoji.Wpf;
-using WelneNia.Auxiliary_Windows;
-using WelneNia.ChildWindows;
-using WelneNia.Models.websocket_Poll_Model;
+using static WelneNia.Models.websocket_Poll_Model;
 using WelneNia.Chat_displayers_xmpp;
 using SocketIOClient;
 using System.Net.Http.Headers;
@@ -37,10 +34,10 @@ namespace WelneNia.Controls
         {
             MessageDisplayerInfo to_send = new MessageDisplayerInfo();
             string pin_value = "";
-            if (sender is Components.Message_Displayer)
+            if (sender is Controls.Message_Displayer)
             {
-                to_send = (sender as Components.Message_Displayer).msgInfo;
-                pin_value = (sender as Components.Message_Displayer).pin_value;
+                to_send = (sender as Controls.Message_Displayer).msgInfo;
+                pin_value = (sender as Controls.Message_Displayer).pin_value;
 
                 // The local pin string carries the viewer's ID, e.g. ID 42 and value "1" give
                 // "42_1", but only the bare value in ab1 is written to the database.
@@ -57,7 +54,7 @@ namespace WelneNia.Controls
                 {
                     // Pinning adds a new displayer built from the same data, so the message stays
                     // in the chat list as well.
-                    Components.Message_Displayer load_pin = new Components.Message_Displayer(to_send.UserName, to_send.date, to_send.Message, to_send.Self_Message, to_send.Name, to_send.pin, to_send.UserID, to_send);
+                    Controls.Message_Displayer load_pin = new Controls.Message_Displayer(to_send.UserName, to_send.date, to_send.Message, to_send.Self_Message, to_send.Name, to_send.pin, to_send.UserID, to_send);
                     Dispatcher.Invoke(new Action(() =>
                     {
 
@@ -80,7 +77,7 @@ namespace WelneNia.Controls
                 }
                 else if (pin_value == "0")
                 {
-                    Components.Message_Displayer unpin_msg = (sender as Components.Message_Displayer);
+                    Controls.Message_Displayer unpin_msg = (sender as Controls.Message_Displayer);
 
                     Dispatcher.Invoke(new Action(() =>
                     {
@@ -92,9 +89,9 @@ namespace WelneNia.Controls
                                 // first child is one; anything else leaves ab11 or cb null, and
                                 // the empty catch skips that element.
                                 Grid ab11 = element as Grid;
-                                if (element is Components.Message_Displayer)
+                                if (element is Controls.Message_Displayer)
                                 {
-                                    Components.Message_Displayer cb = element as Components.Message_Displayer;
+                                    Controls.Message_Displayer cb = element as Controls.Message_Displayer;
                                     if (unpin_msg.Msgkey == cb.Msgkey)
                                     {
                                         // Removing from Children inside the foreach is only
@@ -106,7 +103,7 @@ namespace WelneNia.Controls
                                 }
                                 else
                                 {
-                                    Components.Message_Displayer cb = ab11.Children[0] as Components.Message_Displayer;
+                                    Controls.Message_Displayer cb = ab11.Children[0] as Controls.Message_Displayer;
                                     if (unpin_msg.Msgkey == cb.Msgkey)
                                     {
                                         Pin_Holder.Children.Remove(element);
@@ -425,7 +422,7 @@ namespace WelneNia.Controls
                     Dispatcher.Invoke(new Action(() =>
                     {
                         Bookmark tag = res.data as Bookmark;
-                        Components.Bookmark_Displayer display_bookmark = new Components.Bookmark_Displayer(tag.time, tag.info);
+                        Controls.Bookmark_Displayer display_bookmark = new Controls.Bookmark_Displayer(tag.time, tag.info);
                         display_bookmark.Tag = tag;
                         display_bookmark.Margin = new Thickness(5, 10, 5, 0);
                         display_bookmark.MouseDown += Bookmark_Displayer_MouseDown;
@@ -818,7 +815,7 @@ namespace WelneNia.Controls
 
         private void Bookmark_Displayer_Delete_Bookmark(object sender, EventArgs e)
         {
-            if (sender is Components.Bookmark_Displayer target)
+            if (sender is Controls.Bookmark_Displayer target)
             {
                 // Deletion always asks first; the displayer itself is passed to the worker.
                 var result = MessageBox.Show("Do you really want to delete this bookmark?", "Confirmation", MessageBoxButton.YesNo);

@@ -27,7 +27,7 @@ using System.Windows.Shapes;
 using System.Windows.Threading;
 using uPLibrary.Networking.M2Mqtt;
 using WelneNia.Models;
-using WelneNia.Models.websocket_Poll_Model;
+using static WelneNia.Models.websocket_Poll_Model;
 using WelneNia.Properties;
 using static System.Net.WebRequestMethods;
 using Control = System.Windows.Controls.Control;
@@ -351,13 +351,13 @@ namespace WelneNia.Controls
 
                             // Clean session with a 60-second keep-alive, so no subscriptions or
                             // queued messages survive a reconnect.
-                            mqttClient.Connect(Settings.Default.USER_ID, Settings.Default.Name, Settings.Default.CST_ID, true, 60);
+                            mqttClient.Connect(Properties.Settings.Default.USER_ID, Properties.Settings.Default.Name, Properties.Settings.Default.CST_ID, true, 60);
                             if (livechatdata.listenUrl != livechatdata.PublishUrl)
                             {
                                 mqttClientSetting = new MqttClient(livechatdata.PublishUrl);
                                 mqttClientSetting.MqttMsgPublishReceived += MqttClient_MqttMsgPublishReceived;
                                 mqttClientSetting.Subscribe(new string[] { this.livechatdata.setting_node }, new byte[] { 2 });
-                                mqttClientSetting.Connect(Settings.Default.USER_ID, Settings.Default.Name, Settings.Default.CST_ID, true, 60);
+                                mqttClientSetting.Connect(Properties.Settings.Default.USER_ID, Properties.Settings.Default.Name, Properties.Settings.Default.CST_ID, true, 60);
                             }
                             // This block runs on a thread-pool thread, so the composer and emoji
                             // column must be changed through the dispatcher.

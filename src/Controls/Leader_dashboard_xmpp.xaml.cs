@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using WelneNia.Models.LeaderBoardModals;
+using static WelneNia.Models.LeaderBoardModals;
 using WelneNia.Properties;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using WelneNia.Models.Offline_Download;
+using static WelneNia.Models.Offline_Download;
 
 namespace WelneNia.Controls
 {

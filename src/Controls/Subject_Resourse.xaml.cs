@@ -1,4 +1,3 @@
-using M3USharp;
 using YoutubeExplode;
 using System;
 using System.ComponentModel;

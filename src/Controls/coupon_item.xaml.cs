@@ -21,15 +21,15 @@ namespace WelneNia.Controls
             // Currency prefix for the amounts below; client app id "183" gets "Rs. " instead of
             // the rupee sign.
             var dict = "₹ ";
-            if (EvriNix.App.clientdetails.appid == "183")
+            if (App.clientdetails.appid == "183")
             {
                 dict = "Rs. ";
             }
             Client_details client = new Client_details
             {
-                secondarycolor = EvriNix.App.clientdetails.secondarycolor,
-                primarycolor = EvriNix.App.clientdetails.primarycolor,
-                logopath= EvriNix.App.clientdetails.logopath
+                secondarycolor = App.clientdetails.secondarycolor,
+                primarycolor = App.clientdetails.primarycolor,
+                logopath= App.clientdetails.logopath
             };
             // Feeds the primarycolor, secondarycolor and logopath bindings in the XAML.
             DataContext = client;

@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using EvriNix;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -171,7 +170,7 @@ namespace WelneNia.Controls
 
             // Expiry is compared with App.Server_Time, not the machine clock. An expired course
             // shows EXPIRED even if its status is "6".
-            if (DateTimeOffset.FromUnixTimeSeconds(long.Parse(History_Data.expiry_date)).AddHours(5).AddMinutes(30) < EvriNix.App.Server_Time)
+            if (DateTimeOffset.FromUnixTimeSeconds(long.Parse(History_Data.expiry_date)).AddHours(5).AddMinutes(30) < App.Server_Time)
             {
                 Expire_hint_text.Text = "Expires on : ";
                 Course_Status_Btn.Text = "EXPIRED";
@@ -359,7 +358,7 @@ namespace WelneNia.Controls
             if (txt.Tag != null)
             {
                 string url = txt.Tag.ToString();
-                new Controls.Web_Link_Viewer("Track Your Shipment", url, false) { Topmost = true }.ShowDialog();
+                new Web_Link_Viewer("Track Your Shipment", url, false) { Topmost = true }.ShowDialog();
             }
         }
     }

@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using WelneNia.Models.Offline_Download;
+using static WelneNia.Models.Offline_Download;
 
 namespace WelneNia.Controls
 {

@@ -3,70 +3,10 @@ using System.Linq;
 namespace WelneNia.Models
 {
     /// <summary>
-    /// Class to define Setup data from WPF App
-    /// </summary>
-    public class Client_details
-    {
-        /// <summary>
-        /// All values are stored as text, the version and colours included. App's constructor turns
-        /// version into a number, falling back to a decimal parse when it is not a whole number.
-        /// </summary>
-        public string login_resource { get; set; }
-        public string logopath { get; set; }
-        public string Startup_image { get; set; }
-        public string primarycolor { get; set; }
-        public string secondarycolor { get; set; }
-        public string termsandservice { get; set; }
-        public string Companyname { get; set; }
-        public string version { get; set; }
-        public string firebaseurl { get; set; }
-        public string Firebasekey { get; set; }
-        public string accountid { get; set; }
-        public string acesskey { get; set; }
-        public string secretkey { get; set; }
-        public string appid { get; set; }
-        public string complementary_color { get; set; }
-        /// <summary>
-        /// primary_mobileNo
-        /// </summary>
-        public string primary_mobileNo { get; set; }
-        /// <summary>
-        /// secondary_mobileNo
-        /// </summary>
-        public string secondary_mobileNo { get; set; }
-        /// <summary>
-        /// contact_email
-        /// </summary>
-        public string contact_email { get; set; }
-        /// <summary>
-        /// contact_address
-        /// </summary>
-        public string contact_address { get; set; }
-
-        /// <summary>
-        /// GUID
-        /// </summary>
-        public string appGUID { get; set; }
-        /// <summary>
-        /// Colour values stay as the strings supplied; nothing here checks their format.
-        /// </summary>
-        public string startup_background_color { get; set; }
-        public string foreground_color_1 { get; set; }
-        public string foreground_color_2 { get; set; }
-        public string Bucket_Name { get; set; }
-
-        /// <summary>
-        /// CloudFront URL
-        /// </summary>
-        public string CloudFront_URL { get; set; }
-        public string Cognito_ID { get; set; }
-        public string S3_Region { get; set; }
-    }
-    /// <summary>
     /// Local_filedata has no members of its own and only groups the types below. An instance such
     /// as App.clientdetails_data therefore holds no data.
     /// </summary>
-    public class Local_filedata
+    public partial class Local_filedata
     {
         /// <summary>
         /// Every field is a string and stays null until set.

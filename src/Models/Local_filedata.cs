@@ -4,7 +4,7 @@ namespace WelneNia.Models
    /// Branding, contact and Firebase settings, all held as plain strings. Colours, URLs and keys
    /// are stored exactly as received, so check them before use.
    /// </summary>
-   public class Local_filedata
+   public partial class Local_filedata
     {
         public string logo { get; set; }
         public string domain { get; set; }

@@ -36,6 +36,18 @@ namespace WelneNia.Models
         public List<Format> formats { get; set; }
         public List<AdaptiveFormat> adaptiveFormats { get; set; }
     }
+    /// <summary>
+    /// The reply's video details, format and adaptive format entries; none of their fields is read.
+    /// </summary>
+    public class VideoDetails
+    {
+    }
+    public class Format
+    {
+    }
+    public class AdaptiveFormat
+    {
+    }
     public class InitRange
     {
         /// <summary>

@@ -1,7 +1,5 @@
 using WelneNia.Controls;
-using WelneNia.Models.Course;
-using WelneNia.Models.Offline_Download;
-using WelneNia.React_API;
+using static WelneNia.Models.Offline_Download;
 using System;
 using System.IO;
 using System.Net;

@@ -1,7 +1,5 @@
 using WelneNia.Controls;
-using WelneNia.Models.Course;
-using WelneNia.Models.Offline_Download;
-using WelneNia.React_API;
+using static WelneNia.Models.Offline_Download;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,11 +8,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using SharpVectors.Dom;
 using MessageBox = System.Windows.MessageBox;
 using Panel = System.Windows.Controls.Panel;
 using System.ComponentModel;
-using WelneNia.Models.Video;
 using System.Linq;
 
 namespace WelneNia.Partial_View

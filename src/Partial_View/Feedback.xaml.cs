@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using WelneNia.React_API;
 
 namespace WelneNia.Partial_View
 {
