@@ -45,7 +45,7 @@ namespace WelneNia {
 
         private void Close_MouseDown(object sender, MouseButtonEventArgs e) {
             if (isSubmitTest) {
-                if (MessageBox.Show("Please first submit the test, Otherwise your attempted question will be clear. Do you want to exit?", "Confirmation", System.Windows.MessageBoxButton.YesNo) == MessageBoxResult.Yes) {
+                if (MessageBox.Show("Please first submit the test, Otherwise your attempted question will be clear. Do you want to exit?", "Confirmation", System.Windows.MessageBoxButton.YesNo) == WelneNia.DialogResult.Yes) {
                     try {
                         this.Close();
                         test_Refresh?.Invoke(this, null);
@@ -54,7 +54,7 @@ namespace WelneNia {
                     }
                 }
             }
-            else if (MessageBox.Show("Do you really want to exit?", "Confirmation", System.Windows.MessageBoxButton.YesNo) == MessageBoxResult.Yes) { try { this.Close(); } catch (Exception) { } }
+            else if (MessageBox.Show("Do you really want to exit?", "Confirmation", System.Windows.MessageBoxButton.YesNo) == WelneNia.DialogResult.Yes) { try { this.Close(); } catch (Exception) { } }
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e) {

@@ -189,7 +189,7 @@ namespace WelneNia
 
                 // Replace removes every "data_model/" in the base URL, so a base of
                 // "host/data_model/" becomes "host/" before the page path is appended.
-                webLink = API_Manager.BASE_WEB_URL.Replace("data_model/", "") + "website/buy_now/window_buy_course/" + book_Displayer.Course_Details.course_detail.id + "/?data="
+                webLink = API_Manager.BASE_WEB_URL.Replace("data_model/", "") + "website/buy_now/window_buy_course/" + course_Details.id + "/?data="
             + coded;
             }
             else
@@ -207,7 +207,7 @@ namespace WelneNia
             // success dialog.
             if (buy_Course.Need_Reset_Data)
             {
-                Payment_Success Course_Purchase_success = new Payment_Success((sender as Book_Details_Viewer).Course_Details.course_detail.title);
+                Payment_Success Course_Purchase_success = new Payment_Success(course_Details.title);
                 Course_Purchase_success.Go_To_My_Library += Payment_Success_Go_To_My_Library;
                 Course_Purchase_success.Topmost = true;
                 Topmost = false;

@@ -52,6 +52,13 @@ namespace WelneNia.Models
         public string course_view_type { get; set; }
         public string combo_course_ids { get; set; }
         public string is_activated { get; set; }
+        /// <summary>
+        /// Set only in search replies, where each course carries its detail block. standard_data
+        /// and exam_data are kept as received (any JSON shape) and only shown as text.
+        /// </summary>
+        public CourseDetail course_detail { get; set; }
+        public object standard_data { get; set; }
+        public object exam_data { get; set; }
     }
 
     public class ExtraJson

@@ -43,6 +43,7 @@ namespace WelneNia.Models
         public string master_category_id { get; set; }
         public string view_type { get; set; }
         public string course_id { get; set; }
+        public string title { get; set; }
     }
 
     /// <summary>
