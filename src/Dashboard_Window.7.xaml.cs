@@ -74,6 +74,8 @@ namespace WelneNia
                             book_Displayer.Resource_Click += Book_Displayer_Resource_Click;
 
                             book_Displayer.Combo_Click += Book_Displayer_Combo_Click;
+                            book_Displayer.folder_Click += Book_Displayer_folder_Click;
+                            book_Displayer.folder_Resource_Click += Book_Displayer_Folder_Resource_Click;
 
                             book_Displayer.Purchase_Course_Click += Book_Displayer_Purchase_Course_Click;
 

@@ -38,6 +38,8 @@ namespace WelneNia
         /// </summary>
         private void Hit_Get_Course_Master_Data_API(int layer, int topicId, int subjectId)
         {
+            // No further page is asked for while this one loads.
+            Is_Page_Loading_Completed = true;
             Course_Master_Data Previous_Data = Is_Loading_More_Data ? Course_Master_Data : null;
             page = Is_Loading_More_Data ? page + 1 : 1;
             API_Response res = API_Manager.Get_Course_Master_Data(int.Parse(Course_Details.course_detail.id), int.Parse(Selected_Tile.id), Selected_Tile.revert_api, layer, subjectId, topicId, page);
@@ -319,6 +321,9 @@ namespace WelneNia
             }
             // Any other failure shows an empty library.
             My_Library_Data = (res?.status == true ? res.data as List<Course_Data> : null) ?? new List<Course_Data>();
+            // Cached details of the library's courses may predate a purchase, an extension or an
+            // expiry, so a course opened from here reads its state from the server again.
+            App.Cache_Management.Clear_My_Librar_Data();
             Differentiate_Free_Paid_and_Paid_Course();
             // App 531 has no paid and free tabs; the menu flags hide the others.
             bool Show_Paid = App.clientdetails.appid != "531" && Bottom_menu?.is_paid_course != "0";
