@@ -39,7 +39,7 @@ namespace WelneNia
             if (WelneNia.MessageBox.Show("Do you really want to exit?", "Confirmation", System.Windows.MessageBoxButton.YesNo) == WelneNia.DialogResult.Yes)
                 try
                 {
-                    Close();
+                    base.Close();
                 }
                 catch (Exception)
                 {

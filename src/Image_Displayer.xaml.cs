@@ -104,7 +104,7 @@ namespace WelneNia
 
         private void Close_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            Close();
+            base.Close();
         }
     }
 }

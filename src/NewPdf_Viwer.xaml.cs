@@ -60,7 +60,7 @@ namespace WelneNia
             {
                 try
                 {
-                    Close();
+                    base.Close();
                 }
                 catch (Exception)
                 {
@@ -96,7 +96,7 @@ namespace WelneNia
         {
             try
             {
-                Close();
+                base.Close();
             }
             catch (Exception)
             {

@@ -557,7 +557,7 @@ namespace WelneNia
             {
                 // Any failure while creating or showing the window is reported here and yields
                 // false.
-                MessageBox.Show(
+                System.Windows.MessageBox.Show(
                     $"Failed to launch Zoom Meeting: {ex.Message}",
                     "Zoom Meeting Error",
                     MessageBoxButton.OK,
