@@ -1492,6 +1492,42 @@ namespace WelneNia.Controls
                             });
                             break;
 
+                        case "reply":
+                            Dispatcher.Invoke(() =>
+                            {
+                                // A reply quotes the message it answers; its bubble is drawn once.
+                                if (!Already_Added_Messages.Any(x => x == message.message_id))
+                                {
+                                    MessageReply_UserControl Reply_Displayer = new MessageReply_UserControl(message.UserName, message.date, message.Message, message.Self_Message, message.Name, message.pin, message.UserID, message)
+                                    {
+                                        HorizontalAlignment = message.Self_Message ? HorizontalAlignment.Right : HorizontalAlignment.Left,
+                                        Margin = new Thickness(10, 0, 10, 0)
+                                    };
+                                    Reply_Displayer.Reply_Click += Message_Displayer_Reply_Click;
+                                    Reply_Displayer.Reply_Message_Click += Message_Displayer_Reply_Message_Click;
+
+                                    Grid chat_Grid = new Grid();
+                                    {
+                                        chat_Grid.Margin = new Thickness(0, 5, 0, 5);
+                                        chat_Grid.Children.Add(Reply_Displayer);
+                                    }
+
+                                    Already_Added_Messages.Add(message.message_id);
+
+                                    if (isLoadingOldMessages)
+                                    {
+                                        Chat_Holder.Children.Insert(0, chat_Grid);
+                                        Chat_Holder_Scroll.ScrollToVerticalOffset(700);
+                                    }
+                                    else
+                                    {
+                                        Chat_Holder.Children.Add(chat_Grid);
+                                        Chat_Holder_Scroll.ScrollToEnd();
+                                    }
+                                }
+                            });
+                            break;
+
                         default:
                             Dispatcher.Invoke(() =>
                             {
@@ -1501,6 +1537,7 @@ namespace WelneNia.Controls
                                     {
                                         Message_Displayer.Editclick += Message_Displayer_Editclick;
                                         Message_Displayer.Deleteclick += Message_Displayer_Deleteclick;
+                                        Message_Displayer.Replyclick += Message_Displayer_Replyclick;
                                     }
 
                                     Message_Displayer.HorizontalAlignment = message.Self_Message ? HorizontalAlignment.Right : HorizontalAlignment.Left;
@@ -1875,6 +1912,10 @@ namespace WelneNia.Controls
 
         private void openpdf_file(object sender, EventArgs e)
         {
+            // Opens like a pinned PDF, with the viewer's toolbar hidden.
+            var pdf_message = (sender as Chat_pdf_displayer)?.Tag as MessageDisplayerInfo;
+            if (pdf_message != null)
+                new Web_Link_Viewer(pdf_message.Name, pdf_message.Message + "#toolbar=0", false) { Topmost = true }.ShowDialog();
         }
 
         public bool Is_Typing = false;
