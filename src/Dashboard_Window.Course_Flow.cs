@@ -40,7 +40,7 @@ namespace WelneNia
         {
             // No further page is asked for while this one loads.
             Is_Page_Loading_Completed = true;
-            Course_Master_Data Previous_Data = Is_Loading_More_Data ? Course_Master_Data : null;
+            Course_Master_Data Previous_Data = Is_Loading_More_Data && Course_Master_Data?.list != null ? Course_Master_Data : null;
             page = Is_Loading_More_Data ? page + 1 : 1;
             API_Response res = API_Manager.Get_Course_Master_Data(int.Parse(Course_Details.course_detail.id), int.Parse(Selected_Tile.id), Selected_Tile.revert_api, layer, subjectId, topicId, page);
             if (!res.status)
