@@ -760,6 +760,7 @@ namespace WelneNia
             Current_Layer = 0;
             Display_Area.Children.Clear();
             Display_Area.Children.Add(App.Offline_File_Downloader);
+            Display_Area.Children.Add(App.Offline_File_Downloader_pdf);
             Security_Message_Area.Visibility = Visibility.Hidden;
             Grid_Row_Tiles_Area.Height = new GridLength(0);
 

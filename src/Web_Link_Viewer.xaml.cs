@@ -144,6 +144,7 @@ namespace WelneNia
             p.Course_Id = Course_Details.course_detail.id;
             p.file_Url = data.file_url;
             p.File_Name = data.title;
+            Save_PDF_Button.Tag = p;
             if (App.clientdetails.appid == "822" || App.disable_pdf_download == "1")
             {
 
@@ -421,6 +422,42 @@ namespace WelneNia
         {
             try
             {
+                // With in-app downloads on, a course PDF goes to the app's PDF downloader, which
+                // keeps it encrypted for the Downloads view, instead of to a file the user picks.
+                pdf_downloadModals pdf = Save_PDF_Button.Tag as pdf_downloadModals;
+                if (App.in_app_pdf_download == "1" && pdf != null)
+                {
+                    if (App.localDatabase.Get_Pdf_data(App.User_ID, pdf.Course_Id, pdf.pdf_Id) != "")
+                    {
+                        MessageBox.Show("PDF already downloaded.", "", MessageBoxButton.OK);
+                    }
+                    else if (App.Offline_File_Downloader_pdf.Contains_Control_Already_pdf(pdf.Course_Id, pdf.pdf_Id))
+                    {
+                        MessageBox.Show("Already Downloading...", "Information", MessageBoxButton.OK);
+                    }
+                    else
+                    {
+                        Directory.CreateDirectory(Offline_Video_File_Path);
+                        // For example, course 12 and pdf 34 give "12_34_.welnenia_pdf".
+                        string File_Path = Offline_Video_File_Path + pdf.Course_Id + "_" + pdf.pdf_Id + "_" + ".welnenia_pdf";
+                        downloading_link = Web_Link.Replace("#toolbar=0", "");
+                        App.Offline_File_Downloader_pdf.Add_File_To_Download(new Models.Offline_Download.Offline_Pdf_Info
+                        {
+                            User_Id = App.User_ID,
+                            File_Url = pdf.file_Url,
+                            Course_Id = pdf.Course_Id,
+                            Pdf_Id = pdf.pdf_Id,
+                            File_Path = File_Path,
+                            File_Name = pdf.File_Name,
+                            Process = "Processing"
+                        }, downloading_link);
+                        App.Offline_File_Downloader_pdf.downloadsuccess += Offline_File_Downloader_downloadsuccess;
+                        // Dashboard_Window marks the row "Completed" when the file is saved.
+                        App.localDatabase.Insert_Offline_Pdf(App.User_ID, pdf.Course_Id, pdf.pdf_Id, File_Path, pdf.File_Name, "Processing");
+                        MessageBox.Show("Downloading Started!", "Information", MessageBoxButton.OK);
+                    }
+                    return;
+                }
                 SaveFileDialog saveFileDialog = new SaveFileDialog();
                 saveFileDialog.Filter = "PDF File|*.pdf;";
                 saveFileDialog.FileName = getText(Title.Text);
@@ -442,9 +479,19 @@ namespace WelneNia
             catch { }
         }
 
+        /// <summary>
+        /// Raised for every PDF the downloader finishes; this viewer acts only on its own, which is
+        /// now in the Downloads view.
+        /// </summary>
         private void Offline_File_Downloader_downloadsuccess(object sender, EventArgs e)
         {
-           
+            pdf_downloadModals pdf = Save_PDF_Button.Tag as pdf_downloadModals;
+            Models.Offline_Download.Offline_Pdf_Info info = (sender as Download_Pdf_Page).PreviousDownloader.Pdf_Info;
+            if (pdf != null && info.Course_Id == pdf.Course_Id && info.Pdf_Id == pdf.pdf_Id)
+            {
+                App.Offline_File_Downloader_pdf.downloadsuccess -= Offline_File_Downloader_downloadsuccess;
+                Save_PDF_Button.Visibility = Visibility.Collapsed;
+            }
         }
         /// <summary>
         /// Replaces every character other than word characters, spaces and hyphens with an

@@ -193,6 +193,9 @@ namespace WelneNia.Partial_View
 
         private void Client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            // A failed or cancelled transfer is not converted; without its .temp it is reported
+            // failed.
+            if (e.Error != null || e.Cancelled) File.Delete(CurrentDownloader.Pdf_Info.File_Path + ".temp");
             Start_Converting();
 
         }
@@ -266,7 +269,7 @@ namespace WelneNia.Partial_View
 
         /// <summary>
         /// Runs on the UI thread after DoWork. The outcome comes from App.enc_dec_successfull,
-        /// which DoWork sets to false on failure; this method never sets it back.
+        /// which DoWork sets for each conversion.
         /// </summary>
         private void Background_Converter_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -288,6 +291,7 @@ namespace WelneNia.Partial_View
 
                 // Reopens the gate so the next tick picks up the following pending item.
                 Is_Free_To_Download = true;
+                downloadsuccess?.Invoke(this, e);
 
             }
             else
@@ -301,9 +305,8 @@ namespace WelneNia.Partial_View
                         Download_Collection.Children.Remove(CurrentDownloader);
                     }
                 });
-                // The gate stays closed after a failure, so no further item starts until something
-                // sets Is_Free_To_Download to true.
-                Is_Free_To_Download = false;
+                // The failed item is gone from the list, so the gate reopens for the next one.
+                Is_Free_To_Download = true;
             }
         }
 
@@ -321,6 +324,8 @@ namespace WelneNia.Partial_View
         /// </summary>
         private void Background_Converter_DoWork(object sender, DoWorkEventArgs e)
         {
+            // Each conversion starts afresh; a missing .temp means the transfer failed.
+            App.enc_dec_successfull = File.Exists(CurrentDownloader.Pdf_Info.File_Path + ".temp");
             try
             {
                 if (File.Exists(CurrentDownloader.Pdf_Info.File_Path + ".temp"))
@@ -336,10 +341,11 @@ namespace WelneNia.Partial_View
             catch (Exception ex)
             {
                 App.enc_dec_successfull = false;
-                MessageBox.Show("Conversion failed: " + ex.Message);
-                // Children belong to the UI thread, so the removal is marshalled there.
+                // The message window and the children belong to the UI thread, so both are
+                // marshalled there.
                 Dispatcher.Invoke(() =>
                 {
+                    MessageBox.Show("Conversion failed: " + ex.Message);
                     if (Download_Collection.Children.Contains(CurrentDownloader))
                     {
                         Download_Collection.Children.Remove(CurrentDownloader);

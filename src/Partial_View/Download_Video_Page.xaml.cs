@@ -74,11 +74,15 @@ namespace WelneNia.Partial_View
         {
             // 1,048,576 bytes, which is 1 MiB per block.
             int bufferSize = 1048576;
+            // Each conversion starts afresh; a missing .temp means the transfer failed.
+            App.enc_dec_successfull = File.Exists(CurrentDownloader.Video_Info.File_Path + ".temp");
 
             try
             {
                 if (File.Exists(CurrentDownloader.Video_Info.File_Path + ".temp"))
                 {
+                    // The PDF downloader also sets the token, so it is set again for this video.
+                    App.Vdc_Token = CurrentDownloader.Video_Info.Vdc_ID;
                     byte[] encData_1 = Crypto.DecryptDRM(File.ReadAllBytes(CurrentDownloader.Video_Info.File_Path + ".temp"));
 
                     // FileMode.Create overwrites any earlier output at File_Path.
@@ -144,10 +148,11 @@ namespace WelneNia.Partial_View
             catch (Exception ex)
             {
                 App.enc_dec_successfull = false;
-                MessageBox.Show("Conversion failed: " + ex.Message);
-                // Children belong to the UI thread, so the removal is marshalled there.
+                // The message window and the children belong to the UI thread, so both are
+                // marshalled there.
                 Dispatcher.Invoke(() =>
                 {
+                    MessageBox.Show("Conversion failed: " + ex.Message);
                     if (Download_Collection.Children.Contains(CurrentDownloader))
                     {
                         Download_Collection.Children.Remove(CurrentDownloader);
@@ -196,9 +201,8 @@ namespace WelneNia.Partial_View
                         Download_Collection.Children.Remove(CurrentDownloader);
                     }
                 });
-                // The gate stays closed after a failure, so no further item starts until something
-                // sets Is_Free_To_Download to true.
-                Is_Free_To_Download = false;
+                // The failed item is gone from the list, so the gate reopens for the next one.
+                Is_Free_To_Download = true;
             }
         }
 
@@ -375,6 +379,9 @@ namespace WelneNia.Partial_View
 
         private void Client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            // A failed or cancelled transfer is not converted; without its .temp it is reported
+            // failed.
+            if (e.Error != null || e.Cancelled) File.Delete(CurrentDownloader.Video_Info.File_Path + ".temp");
             Start_Converting();
 
         }
