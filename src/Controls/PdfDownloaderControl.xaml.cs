@@ -62,7 +62,9 @@ namespace WelneNia.Controls
                 if (pdfdownload != null)
                 {
                     Offline_Pdf_Info pdf_Info = pdfdownload.Tag as Offline_Pdf_Info;
-                    new pdfviewer(DecryptPdf(pdf_Info.File_Path)).ShowDialog();
+                    // A row whose download never finished has no file yet.
+                    if (File.Exists(pdf_Info.File_Path))
+                        new pdfviewer(DecryptPdf(pdf_Info.File_Path)).ShowDialog();
                 }
             }
         }
