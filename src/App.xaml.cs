@@ -300,6 +300,7 @@ namespace WelneNia
         /// </summary>
         public App()
         {
+            InitializeComponent();
             Staging = false;
             if (Staging)
             {
@@ -612,9 +613,10 @@ namespace WelneNia
         public static string link_Name { get; set; }
 
         /// <summary>
-        /// GUID
+        /// GUID of the app, read from its profile when the class is first used, so that Main's
+        /// single-instance mutex has it before the constructor runs
         /// </summary>
-        public static string GUID = clientdetails.appGUID;
+        public static string GUID = ClientAppId.ClientId(appid: "467").appGUID;
     }
 
     /// <summary>

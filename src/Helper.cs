@@ -377,7 +377,8 @@ namespace WelneNia
 
         /// <summary>
         /// Checks run in order and the first match returns true. Any exception, such as a missing
-        /// WMI property, ends all remaining checks and returns false.
+        /// WMI property, ends all remaining checks and returns false. It runs on the loader's
+        /// worker thread, so each finding is shown through the UI thread's dispatcher.
         /// </summary>
         public static bool DetectVirtualMachine()
         {
@@ -388,7 +389,7 @@ namespace WelneNia
                 RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Oracle\VirtualBox");
                 if (key != null)
                 {
-                    MessageBox.Show(key.Name);
+                    System.Windows.Application.Current.Dispatcher.Invoke(() => MessageBox.Show(key.Name));
                     key.Close();
                     return true;
                 }
@@ -396,7 +397,7 @@ namespace WelneNia
                 key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\VMware, Inc.\VMware Workstation");
                 if (key != null)
                 {
-                    MessageBox.Show(key.Name);
+                    System.Windows.Application.Current.Dispatcher.Invoke(() => MessageBox.Show(key.Name));
                     key.Close();
                     return true;
                 }
@@ -408,7 +409,7 @@ namespace WelneNia
                     object Value = key.GetValue("GuestType");
                     if (Value != null && Value.ToString() == "Hyper-V")
                     {
-                        MessageBox.Show(key.Name);
+                        System.Windows.Application.Current.Dispatcher.Invoke(() => MessageBox.Show(key.Name));
                         key.Close();
                         return true;
                     }
@@ -417,7 +418,7 @@ namespace WelneNia
                 key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Parallels\Parallels Tools");
                 if (key != null)
                 {
-                    MessageBox.Show(key.Name);
+                    System.Windows.Application.Current.Dispatcher.Invoke(() => MessageBox.Show(key.Name));
                     key.Close();
                     return true;
                 }
@@ -425,7 +426,7 @@ namespace WelneNia
                 key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\QEMU");
                 if (key != null)
                 {
-                    MessageBox.Show(key.Name);
+                    System.Windows.Application.Current.Dispatcher.Invoke(() => MessageBox.Show(key.Name));
                     key.Close();
                     return true;
                 }
@@ -440,7 +441,7 @@ namespace WelneNia
                             || (name.Contains("amd") && name.Contains("svm"))
                             || name.Contains("apple"))
                         {
-                            MessageBox.Show(name);
+                            System.Windows.Application.Current.Dispatcher.Invoke(() => MessageBox.Show(name));
                             return true;
                         }
                     }
@@ -456,7 +457,7 @@ namespace WelneNia
                             || queryObj["Model"].ToString() == "VirtualBox"
                             || manufacturer.Contains("parallels"))
                         {
-                            MessageBox.Show(manufacturer);
+                            System.Windows.Application.Current.Dispatcher.Invoke(() => MessageBox.Show(manufacturer));
                             return true;
                         }
                     }

@@ -390,7 +390,7 @@ namespace WelneNia
 
             if (App.Version < App.Server_App_Version)
             {
-                if (MessageBox.Show("Newer version of the application is available.\nWould you like to update application now?", "Information", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                if (MessageBox.Show("Newer version of the application is available.\nWould you like to update application now?", "Information", MessageBoxButton.YesNo) == WelneNia.DialogResult.Yes)
                 {
 
                     string source = Environment.CurrentDirectory + @"\Updater.exe";
@@ -444,7 +444,7 @@ namespace WelneNia
             // the form as it was.
             if (MessageBox.Show("Due to security reasons, all the applications running in the background will get closed." +
                                 "\nIf you have any pending work left then please save it before proceeding." +
-                                "\n\nDo you want to proceed?", "Confirmation", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                                "\n\nDo you want to proceed?", "Confirmation", MessageBoxButton.YesNo) == WelneNia.DialogResult.Yes)
             {
                 // Request an OTP for sign up or OTP login.
                 if (signUPClick || App.Otp_Login == "1")
@@ -1235,7 +1235,7 @@ namespace WelneNia
                             // This profile request runs on the UI thread, unlike the OTP call, so
                             // the window waits for it to return.
                             var result = API_Manager.Get_User_Profile().data as User_Data;
-                            if(res != null)
+                            if(result != null)
                             {
                                 App.User_ID = result.id;
                             }
@@ -1931,16 +1931,22 @@ namespace WelneNia
                 var res = e.Result as API_Response;
                 if (res.status == true)
                 {
+                    // In OTP mode, the JWT saved during OTP verification is kept. In password
+                    // mode, the JWT returned by registration is stored first, because the profile
+                    // request below is made with the stored JWT.
+                    if (App.Otp_Login != "1")
+                    {
+                        Properties.Settings.Default.CST_ID = (res.data as JWT_Data).jwt;
+                        Properties.Settings.Default.USER_ID = "0";
+                        Properties.Settings.Default.Save();
+                    }
                     var res1 = API_Manager.Get_User_Profile();
                     if (res1.status == true)
                     {
-                        // In OTP mode, the JWT saved during OTP verification is kept. In password
-                        // mode, the JWT returned by registration is stored before the dashboard
-                        // opens.
                         if (App.Otp_Login == "1")
                         {
                             var result = res1.data as User_Data;
-                            if (res != null)
+                            if (result != null)
                             {
                                 App.User_ID = result.id;
                             }
@@ -1952,11 +1958,8 @@ namespace WelneNia
                         }
                         else
                         {
-                            Properties.Settings.Default.CST_ID = (res.data as JWT_Data).jwt;
-                            Properties.Settings.Default.USER_ID = "0";
-                            Properties.Settings.Default.Save();
                             var result = res1.data as User_Data;
-                            if (res != null)
+                            if (result != null)
                             {
                                 App.User_ID = result.id;
                             }

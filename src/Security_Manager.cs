@@ -81,7 +81,7 @@ namespace WelneNia
             if (e.KeyCode == Keys.PrintScreen)
             {
                 error = "Key Down Capturing Error : Key Code = " + e.KeyCode.ToString();
-                OnSecurityNotice(EventArgs.Empty);
+                Notify_Security_Risk(error);
             }
         }
 
