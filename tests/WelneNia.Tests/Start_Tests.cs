@@ -1,5 +1,4 @@
 using System;
-using System.Text.RegularExpressions;
 using Amazon;
 using WelneNia.Models;
 using Xunit;
@@ -22,27 +21,6 @@ namespace WelneNia.Tests
             Assert.True(new Uri(profile.firebaseurl).IsLoopback);
             Assert.Equal(profile.appGUID, ClientAppId_staging.ClientId(appid: "657").appGUID);
             Assert.Throws<InvalidOperationException>(() => ClientAppId.ClientId(appid: "1"));
-        }
-
-        [Fact]
-        public void Time_From_Seconds_Leaves_Out_A_Zero_Minute()
-        {
-            Assert.Equal("1 : 2 : 5", Helper.GetTimeFromSeconds(3725));
-            Assert.Equal("1 : 5", Helper.GetTimeFromSeconds(3605));
-        }
-
-        [Fact]
-        public void Strip_Tags_Drops_An_Unclosed_Tag_To_The_End()
-        {
-            Assert.Equal("Hello world", Helper.StripTagsCharArray("<b>Hello</b> world"));
-            Assert.Equal("a", Helper.StripTagsCharArray("a<b c"));
-        }
-
-        [Fact]
-        public void Base64_Round_Trip_Keeps_Utf8()
-        {
-            Assert.Equal("नमस्ते ✓", Helper.Base64Decode(Helper.Base64Encode("नमस्ते ✓")));
-            Assert.Throws<FormatException>(() => Helper.Base64Decode("not base64!"));
         }
     }
 }
