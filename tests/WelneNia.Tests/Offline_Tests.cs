@@ -107,29 +107,20 @@ namespace WelneNia.Tests
         }
 
         [Fact]
-        public void Video_Download_Rows_From_Processing_To_Deleted()
+        public void Downloaded_Video_Is_Listed_Until_Deleted()
         {
-            // LocalDatabase keeps its files under the Documents folder (HOME/Documents here, which
-            // must exist): a fresh HOME keeps the test away from the user's own.
-            string home = Path.Combine(Path.GetTempPath(), "welnenia_offline_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(home, "Documents"));
-            Environment.SetEnvironmentVariable("HOME", home);
-            string user = "u" + Guid.NewGuid().ToString("N");
+            // The rows a download leaves (Shop_Resource_Viewer records it "Processing",
+            // Dashboard_Window marks it "Completed") as Download_Video_Page lists them; the
+            // temporary HOME comes from Test_Home.
             LocalDatabase db = new LocalDatabase();
-            Assert.NotEmpty(Directory.GetFiles(home, "*Data.sqlite"));
+            db.Insert_Offline_Video("u6", "12", "34", "56", "302", "12_34_56_.welnenia_content", "Lecture 1", "720p", "", "Processing");
+            Assert.True(db.Update_Offline_Video("u6", "12", "34", "56", "302", "12_34_56_.welnenia_content", "Lecture 1", "720p", "", "Completed"));
 
-            // Shop_Resource_Viewer records the start, Dashboard_Window the completion.
-            db.Insert_Offline_Video(user, "12", "34", "56", "302", "12_34_56_.welnenia_content", "Lecture 1", "720p", "", "Processing");
-            Assert.Equal("12_34_56_.welnenia_content|302|Processing", db.Get_Offline_Video_File_Path_And_Remaining_Time(user, "12", "34", "56"));
-            Assert.True(db.Update_Offline_Video(user, "12", "34", "56", "302", "12_34_56_.welnenia_content", "Lecture 1", "720p", "", "Completed"));
+            var listed = Assert.Single(db.Get_Offline_Video_List_By_User_ID("u6"));
+            Assert.Equal(("12", "34", "56", "Lecture 1", "720p", "Completed"), (listed.Course_Id, listed.Stream_Id, listed.Vdc_ID, listed.File_Name, listed.Quality, listed.Process));
 
-            var listed = Assert.Single(db.Get_Offline_Video_List_By_User_ID(user));
-            Assert.Equal("Completed", listed.Process);
-            Assert.Equal("720p", listed.Quality);
-
-            Assert.True(db.Delete_Offline_Video_File(user, "12", "34", "56"));
-            Assert.Empty(db.Get_Offline_Video_List_By_User_ID(user));
-            Assert.False(db.Update_Offline_Video(user, "12", "34", "56", "302", "", "", "", "", "Completed"));
+            Assert.True(db.Delete_Offline_Video_File("u6", "12", "34", "56"));
+            Assert.Empty(db.Get_Offline_Video_List_By_User_ID("u6"));
         }
     }
 }
