@@ -84,5 +84,17 @@ namespace WelneNia.Properties {
                 this["email"] = value;
             }
         }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8080/data_model/")]
+        public string API_Base_URL {
+            get {
+                return ((string)(this["API_Base_URL"]));
+            }
+            set {
+                this["API_Base_URL"] = value;
+            }
+        }
     }
 }
