@@ -15,7 +15,7 @@ namespace WelneNia.Tests
         internal static void Use_Temporary_Home()
         {
             string home = Path.Combine(Path.GetTempPath(), "welnenia-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(home);
+            Directory.CreateDirectory(Path.Combine(home, "Documents"));
             Environment.SetEnvironmentVariable("HOME", home);
         }
     }
