@@ -3,7 +3,7 @@ using WelneNia.Models;
 namespace WelneNia
 {
     /// <summary>
-    /// Members of the course flow (tile content, adding a free course), posted through Call like
+    /// Members of the course flow (tile content, shop search, adding a free course), posted through Call like
     /// the others: the method's name in lower case after the API base address.
     /// </summary>
     public static partial class API_Manager
@@ -17,6 +17,15 @@ namespace WelneNia
         public static API_Response Get_Course_Master_Data(int course_id, int tile_id, string revert_api, int layer, int subject_id, int topic_id, int page)
         {
             return Call("get_course_master_data", new { course_id, tile_id, revert_api, layer, subject_id, topic_id, page }, null);
+        }
+
+        /// <summary>
+        /// One page of the shop courses of a type whose title matches the search, in groups. data:
+        /// Published_Course_Responce_Parameter (count and limit tell a full page).
+        /// </summary>
+        public static API_Response Search_Shop_Cources(int course_type, string search, int sub_cat_id, int page)
+        {
+            return Call("search_shop_cources", new { course_type, search, sub_cat_id, page }, typeof(Published_Course_Responce_Parameter));
         }
 
         /// <summary>

@@ -133,12 +133,16 @@ namespace WelneNia.Tests
         [Fact]
         public void Search_Reply_Groups_Courses_With_Their_Details()
         {
-            var reply = JsonConvert.DeserializeObject<Published_Course_Responce_Parameter>("{\"count\":10,\"limit\":10,\"data\":[{\"data\":[{\"id\":\"5\",\"sub_cat_id\":2,\"course_detail\":{\"id\":\"5\",\"title\":\"Physics\"},\"standard_data\":{\"name\":\"Class 12\"},\"exam_data\":[{\"name\":\"JEE\"}]}]}]}");
+            using var server = new Server("{\"status\":true,\"data\":{\"count\":10,\"limit\":10,\"data\":[{\"data\":[{\"id\":\"5\",\"sub_cat_id\":2,\"course_detail\":{\"id\":\"5\",\"title\":\"Physics\"},\"standard_data\":{\"name\":\"Class 12\"},\"exam_data\":[{\"name\":\"JEE\"}]}]}]}}");
 
+            var reply = API_Manager.Search_Shop_Cources(1, "phy", 2, 1).data as Published_Course_Responce_Parameter;
+
+            Assert.Equal("phy", (string)JObject.Parse(server.Body)["search"]);
             Course_Data course = reply.data[0].data[0];
             Assert.Equal("Physics", course.course_detail.title);
             Assert.Equal("Class 12", (string)((JObject)course.standard_data)["name"]);
             Assert.IsType<JArray>(course.exam_data);
+            // A full page opens the result row for more.
             Assert.Equal(reply.limit, reply.count);
         }
     }
