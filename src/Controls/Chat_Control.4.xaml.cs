@@ -463,12 +463,12 @@ namespace WelneNia.Controls
 
                 if (livechatdata.is_firebase == "1")
                 {
-                    var poll_User_data = new Poll_SubmitData1
+                    var poll_User_data = new Poll_SubmitData
                     {
-                        answer = answer.ToString(),
-                        name = App.User_Name,
-                        id = App.User_ID,
-                        timeleft = Take_Poll_Displayer_Popup.Expire_Time.ToString()
+                        Answer = answer.ToString(),
+                        Name = App.User_Name,
+                        Id = App.User_ID,
+                        TimeLeft = Take_Poll_Displayer_Popup.Expire_Time.ToString()
                     };
 
                     if (int.Parse(poll_data.answer) == answer && poll_data.answer != "0")

@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -56,6 +57,52 @@ namespace WelneNia.Controls
                     Type = type,
                 };
                 App.localDatabase.InsertPollData(polls);
+            }
+        }
+
+        /// <summary>
+        /// Reads the class's polls, resources, index, bookmarks and chat settings from the server
+        /// (API_Manager.Get_Poll, on the calling thread) into this control. A list the reply lacks
+        /// becomes empty. Polls come oldest first and are turned newest first, as new polls are
+        /// inserted at the top. With Show_In_UI the resource, index and bookmark lists are built and
+        /// the poll timer is started, which builds the poll list. A failed reply leaves everything as
+        /// it was.
+        /// </summary>
+        private void Get_Poll_Data_From_Server(bool Show_In_UI)
+        {
+            try
+            {
+                API_Response res = API_Manager.Get_Poll(Video_Id);
+                if (res.status && res.data is Get_Video_Data data)
+                {
+                    livechatdata = data.live_chat ?? new Live_Chat();
+                    lock (Poll_LOCK)
+                    {
+                        Poll_List = data.poll ?? new List<Poll_Data>();
+                        Poll_List.Reverse();
+                    }
+                    PDF_List = data.pdf ?? new List<Poll_Pdf>();
+                    Index_List = data.index ?? new List<Poll_Index>();
+                    Bookmark_List = data.bookmark ?? new List<Bookmark>();
+                    // Only the exact string "1" makes the chat public.
+                    public_chat = data.video?.extra_params?.public_chat == "1";
+                    p_chat_user = data.video?.p_chat_user ?? "";
+
+                    if (Show_In_UI)
+                    {
+                        Display_Resources_In_UI();
+                        Display_Index_Bookmark_In_UI();
+                        Display_Bookmark_In_UI();
+                        if (!PollSettingTimer.IsEnabled)
+                        {
+                            PollSettingTimer.Start();
+                        }
+                    }
+                }
+            }
+            catch
+            {
+
             }
         }
 

@@ -97,7 +97,7 @@ namespace WelneNia.Controls
                                         // Removing from Children inside the foreach is only
                                         // survivable because the loop breaks at once; another pass
                                         // over a modified collection would throw.
-                                        Pin_Holder.Children.Remove(element);
+                                        Pin_Holder.Children.Remove((UIElement)element);
                                         break;
                                     }
                                 }
@@ -106,7 +106,7 @@ namespace WelneNia.Controls
                                     Controls.Message_Displayer cb = ab11.Children[0] as Controls.Message_Displayer;
                                     if (unpin_msg.Msgkey == cb.Msgkey)
                                     {
-                                        Pin_Holder.Children.Remove(element);
+                                        Pin_Holder.Children.Remove((UIElement)element);
                                         break;
                                     }
                                 }
@@ -379,6 +379,36 @@ namespace WelneNia.Controls
             }
             Focus_On_Parent_Main_Window();
         }
+        /// <summary>
+        /// Takes the highlight off every tab and hides every tab's list, the rows of the compose
+        /// area and the emoji panel, so the clicked tab's handler then shows only its own. The
+        /// compose row is closed too; the chat, bookmark and doubt tabs open it again.
+        /// </summary>
+        private void Reset_Top_Level_Buttons()
+        {
+            Chat_Btn.Background = Brushes.Transparent;
+            Poll_Btn.Background = Brushes.Transparent;
+            Qns_Btn.Background = Brushes.Transparent;
+            Resource_Btn.Background = Brushes.Transparent;
+            Bookmark_Btn.Background = Brushes.Transparent;
+            Index_Btn.Background = Brushes.Transparent;
+
+            Chat_Holder_Scroll.Visibility = Visibility.Collapsed;
+            Poll_Holder_Scroll.Visibility = Visibility.Collapsed;
+            Qns_Holder_Scroll.Visibility = Visibility.Collapsed;
+            Resource_Holder_Scroll.Visibility = Visibility.Collapsed;
+            Bookmark_Holder_Scroll.Visibility = Visibility.Collapsed;
+            Index_Holder_Scroll.Visibility = Visibility.Collapsed;
+            ScrollDownBtn.Visibility = Visibility.Collapsed;
+            Unpublish_msg.Visibility = Visibility.Collapsed;
+
+            Compose_Area_Grid_Row.Height = new GridLength(0);
+            Compose_Area.Visibility = Visibility.Collapsed;
+            Add_Bookmark_Area.Visibility = Visibility.Collapsed;
+            UpVotes_Submit_Area.Visibility = Visibility.Collapsed;
+            EmojiPanel.Visibility = Visibility.Collapsed;
+        }
+
         public event System.EventHandler Add_Bookmark_Click;
         private void Add_Bookmark_Btn_MouseDown(object sender, MouseButtonEventArgs e)
         {
@@ -444,6 +474,39 @@ namespace WelneNia.Controls
 
         }
 
+        /// <summary>
+        /// Runs on the worker thread with the Bookmark_Displayer as argument. Its Tag, the saved
+        /// Bookmark, is read on the UI thread; once the server has deleted it, it leaves the list and
+        /// the panel. A refusal shows the server's message.
+        /// </summary>
+        private void Delete_bookmark_BG_Worker_DoWork(object sender, DoWorkEventArgs e)
+        {
+            Controls.Bookmark_Displayer display_bookmark = e.Argument as Controls.Bookmark_Displayer;
+            Bookmark bookmark = null;
+            Dispatcher.Invoke(new Action(() => { bookmark = display_bookmark?.Tag as Bookmark; }));
+            if (bookmark == null)
+            {
+                return;
+            }
+
+            API_Response res = API_Manager.Delete_Bookmark_From_Server(bookmark.id);
+            if (res.status)
+            {
+                Dispatcher.Invoke(new Action(() =>
+                {
+                    Bookmark_List.Remove(bookmark);
+                    Bookmark_Holder.Children.Remove(display_bookmark);
+                }));
+            }
+            else
+            {
+                Application.Current.Dispatcher.Invoke(new Action(() =>
+                {
+                    MessageBox.Show(res.message, "Information", MessageBoxButton.OK);
+                }));
+            }
+        }
+
         private void Send_Btn_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
             // Marking it handled stops the right-button press from bubbling to parent elements.
@@ -462,7 +525,7 @@ namespace WelneNia.Controls
             Reset_Top_Level_Buttons();
             Reset_Upvotes_Unread_Count();
 
-            GetUpvotesData getUpvotesData = new GetUpvotesData();
+            UpvotesData getUpvotesData = new UpvotesData();
             Qns_Holder_Scroll.Visibility = Visibility.Visible;
             getUpvotesData.video_id = Video_Id.ToString();
             getUpvotesData.user_id = App.User_ID;
@@ -607,7 +670,7 @@ namespace WelneNia.Controls
             Poll_Btn.IsEnabled = true;
         }
 
-        public async Task<string> SendQuestionUpdateAsync(GetUpvotesData getUpvotesData)
+        public async Task<string> SendQuestionUpdateAsync(UpvotesData getUpvotesData)
         {
 
             if (livechatdata.pollSocketUrl != null)
@@ -651,11 +714,11 @@ namespace WelneNia.Controls
             }
             else
             {
-                MessageBoxResult result = MessageBox.Show("Are you sure want to continue?", "Confirmation", MessageBoxButton.YesNo);
+                DialogResult result = MessageBox.Show("Are you sure want to continue?", "Confirmation", MessageBoxButton.YesNo);
 
-                if (result == MessageBoxResult.Yes)
+                if (result == DialogResult.Yes)
                 {
-                    SendUpvotesData sendUpvotesData = new SendUpvotesData();
+                    UpvotesData sendUpvotesData = new UpvotesData();
 
                     sendUpvotesData.video_id = Video_Id.ToString();
                     sendUpvotesData.user_id = App.User_ID;
@@ -683,7 +746,7 @@ namespace WelneNia.Controls
 
         }
 
-        public async Task<string> SendUpvotesUpdateAsync(SendUpvotesData sendUpvotesData)
+        public async Task<string> SendUpvotesUpdateAsync(UpvotesData sendUpvotesData)
         {
 
             string url = livechatdata.pollSocketUrl + "/manageDoubt/upVotes";
@@ -819,7 +882,7 @@ namespace WelneNia.Controls
             {
                 // Deletion always asks first; the displayer itself is passed to the worker.
                 var result = MessageBox.Show("Do you really want to delete this bookmark?", "Confirmation", MessageBoxButton.YesNo);
-                if (result == MessageBoxResult.Yes)
+                if (result == DialogResult.Yes)
                 {
                     BackgroundWorker Delete_bookmark_BG_Worker = new BackgroundWorker();
                     Delete_bookmark_BG_Worker.DoWork += Delete_bookmark_BG_Worker_DoWork;
