@@ -63,10 +63,10 @@ namespace WelneNia.Controls
         /// <summary>
         /// Reads the class's polls, resources, index, bookmarks and chat settings from the server
         /// (API_Manager.Get_Poll, on the calling thread) into this control. A list the reply lacks
-        /// becomes empty. Polls come oldest first and are turned newest first, as new polls are
-        /// inserted at the top. With Show_In_UI the resource, index and bookmark lists are built and
-        /// the poll timer is started, which builds the poll list. A failed reply leaves everything as
-        /// it was.
+        /// becomes empty. The server's poll order is reversed, as in Chat_Contorl_xmpp, to match
+        /// polls that arrive later being inserted at the top. With Show_In_UI the resource, index and
+        /// bookmark lists are built and the poll timer is started, which builds the poll list. A
+        /// failed reply leaves everything as it was.
         /// </summary>
         private void Get_Poll_Data_From_Server(bool Show_In_UI)
         {
