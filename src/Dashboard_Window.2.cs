@@ -640,7 +640,7 @@ namespace WelneNia
             Topmost = true;
             if (Result_Window.Refresh_Needed)
             {
-                Current_Selected_Resource.state = "1";
+                Current_Live_Test.state = "1";
             }
         }
 

@@ -45,7 +45,7 @@ namespace WelneNia
             if (App.localDatabase.Get_Offline_Video_Count_By_Underprocessing_User_ID(App.User_ID, "Processing") != 0)
             {
                 if (MessageBox.Show("Video Download is still in Process,Do you want to exit?", "Confirmation"
-                   , MessageBoxButton.YesNo) == System.Windows.Forms.DialogResult.Yes)
+                   , MessageBoxButton.YesNo) == WelneNia.DialogResult.Yes)
                 {
                     // Only a confirmed exit with downloads running deletes the incomplete video
                     // files and their records, so no half-written video stays listed for playback
@@ -59,7 +59,7 @@ namespace WelneNia
             else
             {
                 if (MessageBox.Show("Do you really want to exit?", "Confirmation"
-                  , MessageBoxButton.YesNo) == System.Windows.Forms.DialogResult.Yes)
+                  , MessageBoxButton.YesNo) == WelneNia.DialogResult.Yes)
                 {
                     // Poll data and the Zoom meeting process are cleared before Shutdown, because
                     // nothing in this handler runs after Shutdown.
@@ -659,7 +659,7 @@ namespace WelneNia
                 // The first display builds the viewer and wires its events. Later loads reuse it.
                 if (book_List_Viewer == null)
                 {
-                    book_List_Viewer = new Book_Package_List_Viewer(Book_List);
+                    book_List_Viewer = new Book_Package_List_Viewer(Book_List, false, false);
                     book_List_Viewer.Book_Click += Book_List_Viewer_Book_Click;
                     book_List_Viewer.Load_More_Data += Book_List_Viewer_Load_More_Data;
                     book_List_Viewer.Remove_Course_From_Library += Book_List_Viewer_Remove_Course_From_Library;
@@ -708,7 +708,7 @@ namespace WelneNia
             if (currentCourse == null)
                 return;
             if (MessageBox.Show("Do you really want to remove this course from your library?", "Confirmation"
-                    , MessageBoxButton.YesNo) == System.Windows.Forms.DialogResult.Yes)
+                    , MessageBoxButton.YesNo) == WelneNia.DialogResult.Yes)
             {
 
                 API_Response res = API_Manager.Remove_From_Library(currentCourse.id, currentCourse.txn_id);

@@ -212,12 +212,12 @@ namespace WelneNia
                     // throws into the outer catch.
                     if (string.IsNullOrWhiteSpace(Course_Details.course_detail.mrp) || !(double.Parse(Course_Details.course_detail.mrp) > 0))
                     {
-                        if (MessageBox.Show("To access the content of this course you have to add the course to your library.\nDo you want to add this free course to your library?", "Confirmation", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                        if (MessageBox.Show("To access the content of this course you have to add the course to your library.\nDo you want to add this free course to your library?", "Confirmation", MessageBoxButton.YesNo) == WelneNia.DialogResult.Yes)
                         {
                             Book_Displayer_Add_To_Library_Click(book_Displayer, null);
                         }
                     }
-                    else if (MessageBox.Show("To access the content of this course you have to purchase this course.\nDo you want to purchase this course now?", "Confirmation", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                    else if (MessageBox.Show("To access the content of this course you have to purchase this course.\nDo you want to purchase this course now?", "Confirmation", MessageBoxButton.YesNo) == WelneNia.DialogResult.Yes)
                     {
                         Book_Displayer_Purchase_Course_Click(book_Displayer, null);
                     }
@@ -458,12 +458,12 @@ namespace WelneNia
             }
             else if (string.IsNullOrWhiteSpace(Course_Details.course_detail.mrp) || !(double.Parse(Course_Details.course_detail.mrp) > 0))
             {
-                if (MessageBox.Show("To access the content of this course you have to add the course to your library.\nDo you want to add this free course to your library?", "Confirmation", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                if (MessageBox.Show("To access the content of this course you have to add the course to your library.\nDo you want to add this free course to your library?", "Confirmation", MessageBoxButton.YesNo) == WelneNia.DialogResult.Yes)
                 {
                     Book_Displayer_Add_To_Library_Click(book_Displayer, null);
                 }
             }
-            else if (MessageBox.Show("To access the content of this course you have to purchase this course.\nDo you want to purchase this course now?", "Confirmation", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+            else if (MessageBox.Show("To access the content of this course you have to purchase this course.\nDo you want to purchase this course now?", "Confirmation", MessageBoxButton.YesNo) == WelneNia.DialogResult.Yes)
             {
                 Book_Displayer_Purchase_Course_Click(book_Displayer, null);
             }
@@ -524,12 +524,12 @@ namespace WelneNia
             {
                 if (string.IsNullOrWhiteSpace(Course_Details.course_detail.mrp) || !(double.Parse(Course_Details.course_detail.mrp) > 0))
                 {
-                    if (MessageBox.Show("To access the content of this course you have to add the course to your library.\nDo you want to add this free course to your library?", "Confirmation", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                    if (MessageBox.Show("To access the content of this course you have to add the course to your library.\nDo you want to add this free course to your library?", "Confirmation", MessageBoxButton.YesNo) == WelneNia.DialogResult.Yes)
                     {
                         Book_Displayer_Add_To_Library_Click(book_Displayer, null);
                     }
                 }
-                else if (MessageBox.Show("To access the content of this course you have to purchase this course.\nDo you want to purchase this course now?", "Confirmation", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                else if (MessageBox.Show("To access the content of this course you have to purchase this course.\nDo you want to purchase this course now?", "Confirmation", MessageBoxButton.YesNo) == WelneNia.DialogResult.Yes)
                 {
                     Book_Displayer_Purchase_Course_Click(book_Displayer, null);
                 }

@@ -92,12 +92,12 @@ namespace WelneNia
                         ZoomMeetingLauncher.LaunchMeeting(
                             meetingId: curret_Stream.zoom_meeting_id ?? "",
                             passcode: curret_Stream.zoom_meeting_passcode ?? "",
-                            signature: curret_Stream.zoom_sdk_token ?? "",
+                            sdkToken: curret_Stream.zoom_sdk_token ?? "",
                             userName: zoomUserName,
-                            email: zoomEmail,
-                            password: zoomPassword,
-                            appKey: zoomAccessKey,
-                            appSecret: zoomSecretKey,
+                            sdkKey: zoomEmail,
+                            zakToken: zoomPassword,
+                            zoomAccessKey: zoomAccessKey,
+                            zoomSecretKey: zoomSecretKey,
                             joinUrl: curret_Stream.join_url ?? ""
                         );
                     }
@@ -252,12 +252,12 @@ namespace WelneNia
                         ZoomMeetingLauncher.LaunchMeeting(
                             meetingId: curret_folder.zoom_meeting_id?.ToString() ?? "",
                             passcode: curret_folder.zoom_meeting_passcode?.ToString() ?? "",
-                            signature: curret_folder.zoom_sdk_token ?? "",
+                            sdkToken: curret_folder.zoom_sdk_token ?? "",
                             userName: zoomUserName,
-                            email: zoomEmail,
-                            password: zoomPassword,
-                            appKey: zoomAccessKey,
-                            appSecret: zoomSecretKey,
+                            sdkKey: zoomEmail,
+                            zakToken: zoomPassword,
+                            zoomAccessKey: zoomAccessKey,
+                            zoomSecretKey: zoomSecretKey,
                             joinUrl: curret_folder.join_url ?? ""
                         );
                     }

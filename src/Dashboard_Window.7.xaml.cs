@@ -564,8 +564,13 @@ namespace WelneNia
         #endregion
 
         #region Filter Section
+        /// <summary>
+        /// Opens the shop filter menu under the filter button; its Loaded handler fills it.
+        /// </summary>
         private void Filter_Button_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
+            Shop_Filter_Context_Menu.PlacementTarget = Filter_Button;
+            Shop_Filter_Context_Menu.IsOpen = true;
         }
         private void Shop_Filter_Context_Menu_Loaded(object sender, RoutedEventArgs e)
         {
@@ -632,6 +637,15 @@ namespace WelneNia
         }
         #endregion
 
+
+        /// <summary>
+        /// Opens the side menu under the header menu button; its Loaded handler shows and wires it.
+        /// </summary>
+        private void Side_Menu_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            Side_Context_Menu.PlacementTarget = Side_Menu;
+            Side_Context_Menu.IsOpen = true;
+        }
 
         private void Side_Context_Menu_Loaded(object sender, RoutedEventArgs e)
         {

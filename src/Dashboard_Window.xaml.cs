@@ -41,7 +41,7 @@ namespace WelneNia
         readonly List<Course_Data> My_Library_Batch_Course_list = new List<Course_Data>();
         #endregion
         #region Live_Video_section
-        readonly List<Live_Video_Data_New> Live_Videos_List = new List<Live_Video_Data_New>();
+        List<Live_Video_Data_New> Live_Videos_List = new List<Live_Video_Data_New>();
         #endregion
         FirebaseClient Client1;
         IDisposable Subscribe_Live1;
@@ -119,10 +119,15 @@ namespace WelneNia
         private bool Is_Page_Loading_Completed = true;
         bool Combo_Course = false;
         List<Course_Data> Searched_Course = null;
+        /// <summary>
+        /// Set before a course, combo, folder, layer or PDF list loads, so the loaded data is shown
+        /// in a new view; cleared once that view is shown.
+        /// </summary>
+        bool Is_New_Window = false;
 
         #endregion
         #region Live TEST
-        string Recent_Resource_ID = "";
+        string Current_Resource_ID = "";
         string Recent_Resource_Data = "";
         string Recent_Resource_Name = "";
         #endregion
@@ -141,6 +146,10 @@ namespace WelneNia
         string TestId = null;
         #region Live_Test_Member
         List<Test_Series_Data> Live_Test_Seriese_List = new List<Test_Series_Data>();
+        /// <summary>
+        /// The live test last clicked in the live test list; its dialogs read it.
+        /// </summary>
+        Test_Series_Data Current_Live_Test = null;
         public string Video_Player_Error = "";
         #endregion
         string newurl;
@@ -257,6 +266,7 @@ namespace WelneNia
             #region Session_out_checker
             sessionOutChecker_Timer.Tick += SessionOutChecker_Timer_Tick;
             sessionOutChecker_Timer.Interval = TimeSpan.FromSeconds(3);
+            sessionOutChecker_Timer.Start();
             #endregion
             Security_Manager.Security_Notice += Security_Manager_Security_Notice;
             networkInterface = GetActiveNetworkInterface();
@@ -547,6 +557,8 @@ namespace WelneNia
         {
             try
             {
+                // Each tick listens afresh, so the listener of the previous tick is dropped first.
+                Subscribe_Live2?.Dispose();
                 Subscribe_Live2 = Client1
                        .Child(Chat_MasterNode)
                        .Child("Device_status")
@@ -800,6 +812,56 @@ namespace WelneNia
             {
 
             }
+        }
+        #endregion
+        #region Top_Filters_And_Display_Area
+        /// <summary>
+        /// Collapses every tab strip (library, live classes, live tests, coupons) and the three shop
+        /// combos. Callers then show the ones their page needs.
+        /// </summary>
+        private void Hide_Top_Filters()
+        {
+            Paid_Cources.Visibility = Visibility.Collapsed;
+            Free_Cources.Visibility = Visibility.Collapsed;
+            Batch_Cources.Visibility = Visibility.Collapsed;
+            Live_Videos.Visibility = Visibility.Collapsed;
+            Upcoming_Videos.Visibility = Visibility.Collapsed;
+            Completed_Videos.Visibility = Visibility.Collapsed;
+            Live_Test_Filter.Visibility = Visibility.Collapsed;
+            Upcoming_Test_Filter.Visibility = Visibility.Collapsed;
+            Completed_Test_Filter.Visibility = Visibility.Collapsed;
+            Coupon_Available.Visibility = Visibility.Collapsed;
+            Coupon_Reedimed.Visibility = Visibility.Collapsed;
+            Coupon_Expired.Visibility = Visibility.Collapsed;
+            Prefrences_combo_box.Visibility = Visibility.Collapsed;
+            Exam_Type_combo_box.Visibility = Visibility.Collapsed;
+            Exams_combo_box.Visibility = Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// Closes the PDF area and brings the normal page back, as its back button does, before
+        /// another page is opened.
+        /// </summary>
+        private void Reset_pdf_UI()
+        {
+            Display_Area_pdf_border.Children.Clear();
+            Display_Area_pdf.Visibility = Visibility.Collapsed;
+            Normal_grid.Visibility = Visibility.Visible;
+            App.pdf_click = false;
+        }
+
+        /// <summary>
+        /// Replaces the content area with the "no data" view.
+        /// </summary>
+        private void No_Data_Found_diplayarea()
+        {
+            Data_not_found No_Data = new Data_not_found();
+            No_Data.img.Source = Helper.GetImageFromResource("Images/No_Data.png");
+            No_Data.img.Width = 200;
+            No_Data.img.Height = 200;
+            No_Data.message.Text = "No Data Found";
+            Display_Area.Children.Clear();
+            Display_Area.Children.Add(No_Data);
         }
         #endregion
 
