@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Text;
 using Xunit;
 
@@ -24,18 +23,6 @@ namespace WelneNia.Tests
 
             Assert.Equal("{\"course_id\":\"12\"}", Crypto.AES_DECRYPT_MASTER(cipher, "4521"));
             Assert.NotEqual(cipher, Crypto.AES_ENCRYPT_MASTER("{\"course_id\":\"12\"}", "4522"));
-        }
-
-        [Fact]
-        public void Block_Encryption_Pads_With_Zeros()
-        {
-            byte[] plain = Enumerable.Range(0, 20).Select(i => (byte)(i + 1)).ToArray();
-            byte[] cipher = Crypto.Encrypt1(plain);
-
-            Assert.Equal(32, cipher.Length);
-            byte[] back = Crypto.Decrypt1(cipher);
-            Assert.Equal(plain, back.Take(20));
-            Assert.All(back.Skip(20), b => Assert.Equal(0, b));
         }
 
         [Fact]

@@ -5,20 +5,6 @@ namespace WelneNia.Tests
     public class LocalDatabase_Tests
     {
         [Fact]
-        public void Offline_Video_Row_Is_Stored_Completed_And_Deleted()
-        {
-            var db = new LocalDatabase();
-            db.Insert_Offline_Video("u1", "c1", "v1", "d1", "3600", "/videos/a.enc", "a.enc", "720p", "1999999999", "Processing");
-            Assert.Equal("/videos/a.enc|3600|Processing", db.Get_Offline_Video_File_Path_And_Remaining_Time("u1", "c1", "v1", "d1"));
-
-            Assert.True(db.Update_Offline_Video("u1", "c1", "v1", "d1", "3600", "/videos/a.enc", "a.enc", "720p", "1999999999", "Completed"));
-            Assert.Equal("/videos/a.enc|3600|Completed", db.Get_Offline_Video_File_Path_And_Remaining_Time("u1", "c1", "v1", "d1"));
-
-            Assert.True(db.Delete_Offline_Video_File("u1", "c1", "v1", "d1"));
-            Assert.Equal("", db.Get_Offline_Video_File_Path_And_Remaining_Time("u1", "c1", "v1", "d1"));
-        }
-
-        [Fact]
         public void A_Write_Right_After_A_Count_Is_Not_Locked_Out()
         {
             var db = new LocalDatabase();

@@ -115,6 +115,8 @@ namespace WelneNia.Tests
             LocalDatabase db = new LocalDatabase();
             db.Insert_Offline_Video("u6", "12", "34", "56", "302", "12_34_56_.welnenia_content", "Lecture 1", "720p", "", "Processing");
             Assert.True(db.Update_Offline_Video("u6", "12", "34", "56", "302", "12_34_56_.welnenia_content", "Lecture 1", "720p", "", "Completed"));
+            // Offline playback reads "File_Path|Remaining_Time|Process".
+            Assert.Equal("12_34_56_.welnenia_content|302|Completed", db.Get_Offline_Video_File_Path_And_Remaining_Time("u6", "12", "34", "56"));
 
             var listed = Assert.Single(db.Get_Offline_Video_List_By_User_ID("u6"));
             Assert.Equal(("12", "34", "56", "Lecture 1", "720p", "Completed"), (listed.Course_Id, listed.Stream_Id, listed.Vdc_ID, listed.File_Name, listed.Quality, listed.Process));
