@@ -16,58 +16,10 @@ namespace WelneNia.Tests
 {
     public class API_Manager_Tests
     {
-        /// <summary>
-        /// A loopback server on a free port that answers every request with one reply and keeps the
-        /// last request it saw.
-        /// </summary>
-        private sealed class Loopback_Server : IDisposable
-        {
-            private readonly HttpListener Listener = new HttpListener();
-            public readonly string Base_URL;
-            public string Path, Authorization, Body;
-
-            public Loopback_Server(int status, string reply)
-            {
-                Base_URL = "http://127.0.0.1:" + Free_Port() + "/data_model/";
-                Listener.Prefixes.Add(Base_URL);
-                Listener.Start();
-                Task.Run(async () =>
-                {
-                    while (Listener.IsListening)
-                    {
-                        HttpListenerContext context;
-                        try { context = await Listener.GetContextAsync(); } catch { return; }
-                        Path = context.Request.Url.AbsolutePath;
-                        Authorization = context.Request.Headers["Authorization"];
-                        using (var reader = new StreamReader(context.Request.InputStream)) Body = reader.ReadToEnd();
-                        byte[] bytes = Encoding.UTF8.GetBytes(reply);
-                        context.Response.StatusCode = status;
-                        context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                        context.Response.Close();
-                    }
-                });
-                Settings["API_Base_URL"] = Base_URL;
-            }
-
-            public void Dispose() => Listener.Close();
-        }
-
-        private static ApplicationSettingsBase Settings =>
-            (ApplicationSettingsBase)typeof(API_Manager).Assembly.GetType("WelneNia.Properties.Settings").GetProperty("Default").GetValue(null);
-
-        private static int Free_Port()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
-
         [Fact]
         public void Sign_In_Returns_The_Session_Token()
         {
-            using var server = new Loopback_Server(200, "{\"status\":true,\"message\":\"ok\",\"data\":{\"jwt\":\"abc.def\",\"is_registered\":\"0\"},\"time\":1700000000}");
+            using var server = new Loopback.Loopback_Server(200, "{\"status\":true,\"message\":\"ok\",\"data\":{\"jwt\":\"abc.def\",\"is_registered\":\"0\"},\"time\":1700000000}");
 
             API_Response login = API_Manager.User_Login("9876543210", "secret");
             Assert.True(login.status);
@@ -84,7 +36,7 @@ namespace WelneNia.Tests
         [Fact]
         public void Course_Page_Is_A_Typed_List_With_Its_Limit()
         {
-            using var server = new Loopback_Server(200, "{\"status\":true,\"message\":\"\",\"data\":[{\"id\":\"5\",\"title\":\"Physics\"},{\"id\":\"7\",\"title\":\"Maths\"}],\"limit\":20}");
+            using var server = new Loopback.Loopback_Server(200, "{\"status\":true,\"message\":\"\",\"data\":[{\"id\":\"5\",\"title\":\"Physics\"},{\"id\":\"7\",\"title\":\"Maths\"}],\"limit\":20}");
 
             API_Response res = API_Manager.Get_Cources(1, 2, 3, -1, -1);
 
@@ -96,13 +48,13 @@ namespace WelneNia.Tests
         [Fact]
         public void Failures_Come_Back_As_Status_False_With_A_Message()
         {
-            using (var server = new Loopback_Server(401, "{\"status\":false,\"message\":\"You are logged in on another device.\",\"data\":null}"))
+            using (var server = new Loopback.Loopback_Server(401, "{\"status\":false,\"message\":\"You are logged in on another device.\",\"data\":null}"))
             {
                 API_Response res = API_Manager.Get_My_Library();
                 Assert.False(res.status);
                 Assert.Equal("You are logged in on another device.", res.message);
             }
-            using (var server = new Loopback_Server(500, "<html>Internal Server Error</html>"))
+            using (var server = new Loopback.Loopback_Server(500, "<html>Internal Server Error</html>"))
             {
                 API_Response res = API_Manager.Get_User_Profile();
                 Assert.False(res.status);
@@ -119,8 +71,8 @@ namespace WelneNia.Tests
         [Fact]
         public void Session_Token_Goes_With_The_Request()
         {
-            using var server = new Loopback_Server(200, "{\"status\":true,\"message\":\"\",\"data\":{\"id\":\"42\",\"name\":\"Asha\"}}");
-            Settings["CST_ID"] = "token-42";
+            using var server = new Loopback.Loopback_Server(200, "{\"status\":true,\"message\":\"\",\"data\":{\"id\":\"42\",\"name\":\"Asha\"}}");
+            Loopback.Settings["CST_ID"] = "token-42";
             try
             {
                 API_Response res = API_Manager.Get_User_Profile();
@@ -130,7 +82,7 @@ namespace WelneNia.Tests
             }
             finally
             {
-                Settings["CST_ID"] = "";
+                Loopback.Settings["CST_ID"] = "";
             }
         }
 
@@ -146,7 +98,7 @@ namespace WelneNia.Tests
         [Fact]
         public void State_List_Result_Completes_On_A_Blocked_UI_Thread()
         {
-            using var server = new Loopback_Server(200, "{\"status\":true,\"message\":\"\",\"data\":[{\"id\":\"10\",\"name\":\"Kerala\"}]}");
+            using var server = new Loopback.Loopback_Server(200, "{\"status\":true,\"message\":\"\",\"data\":[{\"id\":\"10\",\"name\":\"Kerala\"}]}");
             SynchronizationContext previous = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(new Blocked_Context());
             try

@@ -16,46 +16,10 @@ namespace WelneNia.Tests
 {
     public class Course_Flow_Tests
     {
-        /// <summary>
-        /// Answers every request on a free loopback port with one reply and keeps the last request.
-        /// </summary>
-        private sealed class Server : IDisposable
-        {
-            private readonly HttpListener Listener = new HttpListener();
-            public string Path, Body;
-
-            public Server(string reply)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                string base_url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/data_model/";
-                probe.Stop();
-                Listener.Prefixes.Add(base_url);
-                Listener.Start();
-                Task.Run(async () =>
-                {
-                    while (Listener.IsListening)
-                    {
-                        HttpListenerContext context;
-                        try { context = await Listener.GetContextAsync(); } catch { return; }
-                        Path = context.Request.Url.AbsolutePath;
-                        using (var reader = new StreamReader(context.Request.InputStream)) Body = reader.ReadToEnd();
-                        byte[] bytes = Encoding.UTF8.GetBytes(reply);
-                        context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                        context.Response.Close();
-                    }
-                });
-                var settings = (ApplicationSettingsBase)typeof(API_Manager).Assembly.GetType("WelneNia.Properties.Settings").GetProperty("Default").GetValue(null);
-                settings["API_Base_URL"] = base_url;
-            }
-
-            public void Dispose() => Listener.Close();
-        }
-
         [Fact]
         public void Tile_Content_Keeps_Its_Locks_And_Page_Size()
         {
-            using var server = new Server("{\"status\":true,\"message\":\"\",\"limit\":10,\"data\":{\"layer\":\"3\",\"list\":[{\"id\":\"9\",\"file_type\":\"3\",\"is_locked\":\"1\",\"isDayWiseValidate\":\"0\",\"isValidDateForVideo\":\"12 Jan\"}]}}");
+            using var server = new Loopback.Loopback_Server(200, "{\"status\":true,\"message\":\"\",\"limit\":10,\"data\":{\"layer\":\"3\",\"list\":[{\"id\":\"9\",\"file_type\":\"3\",\"is_locked\":\"1\",\"isDayWiseValidate\":\"0\",\"isValidDateForVideo\":\"12 Jan\"}]}}");
 
             API_Response res = API_Manager.Get_Course_Master_Data(12, 4, "course#3", 2, 5, 6, 1);
 
@@ -74,7 +38,7 @@ namespace WelneNia.Tests
         [Fact]
         public void Adding_A_Free_Course_Posts_Its_Id()
         {
-            using var server = new Server("{\"status\":true,\"message\":\"Course added to your library.\",\"data\":null}");
+            using var server = new Loopback.Loopback_Server(200, "{\"status\":true,\"message\":\"Course added to your library.\",\"data\":null}");
 
             API_Response res = API_Manager.Add_Course_To_Library("77");
 
@@ -87,7 +51,7 @@ namespace WelneNia.Tests
         [Fact]
         public void Course_Details_Give_The_Purchase_State_And_Tile_Layer()
         {
-            using var server = new Server("{\"status\":true,\"data\":{\"course_detail\":{\"id\":12,\"is_purchased\":0,\"mrp\":\"0\",\"course_sp\":\"0\",\"tax_rate\":\"0\",\"validity\":\"30 Days\"},\"tiles\":[{\"id\":\"4\",\"type\":\"content\",\"revert_api\":\"course#3\"}]}}");
+            using var server = new Loopback.Loopback_Server(200, "{\"status\":true,\"data\":{\"course_detail\":{\"id\":12,\"is_purchased\":0,\"mrp\":\"0\",\"course_sp\":\"0\",\"tax_rate\":\"0\",\"validity\":\"30 Days\"},\"tiles\":[{\"id\":\"4\",\"type\":\"content\",\"revert_api\":\"course#3\"}]}}");
 
             var details = API_Manager.Get_Cources_Details(12, 12).data as Course_Details_Data;
 
@@ -100,7 +64,7 @@ namespace WelneNia.Tests
         [Fact]
         public void Coupon_Reply_Without_A_Bucket_Reads_As_No_Coupons()
         {
-            using var server = new Server("{\"status\":true,\"data\":{\"available\":[{\"id\":\"1\",\"coupon_type\":\"1\",\"courses\":[{\"id\":\"5\",\"title\":\"Physics\"}]}]}}");
+            using var server = new Loopback.Loopback_Server(200, "{\"status\":true,\"data\":{\"available\":[{\"id\":\"1\",\"coupon_type\":\"1\",\"courses\":[{\"id\":\"5\",\"title\":\"Physics\"}]}]}}");
 
             var coupons = API_Manager.Get_Coupon_List().data as Coupon_List_Data_Responce_Params;
 
@@ -113,7 +77,7 @@ namespace WelneNia.Tests
         [Fact]
         public void Live_Test_Set_Type_And_Subjective_Result_Read_As_The_Dashboard_Tests_Them()
         {
-            using (var server = new Server("{\"status\":true,\"limit\":10,\"data\":[{\"id\":\"8\",\"set_type\":3,\"start_date\":1700000000,\"upload_allowed\":1}]}"))
+            using (var server = new Loopback.Loopback_Server(200, "{\"status\":true,\"limit\":10,\"data\":[{\"id\":\"8\",\"set_type\":3,\"start_date\":1700000000,\"upload_allowed\":1}]}"))
             {
                 var test = (API_Manager.Get_Live_Test(1, 0).data as List<Test_Series_Data>)[0];
                 // "3" and "6" open the subjective dialog.
@@ -121,7 +85,7 @@ namespace WelneNia.Tests
                 Assert.Equal(1700000000L, long.Parse(test.start_date));
                 Assert.Equal("1", test.upload_allowed);
             }
-            using (var server = new Server("{\"status\":true,\"data\":{\"test_series_name\":\"Essay\",\"marks\":45,\"solutions\":\"\"}}"))
+            using (var server = new Loopback.Loopback_Server(200, "{\"status\":true,\"data\":{\"test_series_name\":\"Essay\",\"marks\":45,\"solutions\":\"\"}}"))
             {
                 var result = API_Manager.Subjective_Result_api("8", "3").data as Subjective_test_Model;
                 // Without a discussion video the result window opens with no video token.
@@ -133,7 +97,7 @@ namespace WelneNia.Tests
         [Fact]
         public void Search_Reply_Groups_Courses_With_Their_Details()
         {
-            using var server = new Server("{\"status\":true,\"data\":{\"count\":10,\"limit\":10,\"data\":[{\"data\":[{\"id\":\"5\",\"sub_cat_id\":2,\"course_detail\":{\"id\":\"5\",\"title\":\"Physics\"},\"standard_data\":{\"name\":\"Class 12\"},\"exam_data\":[{\"name\":\"JEE\"}]}]}]}}");
+            using var server = new Loopback.Loopback_Server(200, "{\"status\":true,\"data\":{\"count\":10,\"limit\":10,\"data\":[{\"data\":[{\"id\":\"5\",\"sub_cat_id\":2,\"course_detail\":{\"id\":\"5\",\"title\":\"Physics\"},\"standard_data\":{\"name\":\"Class 12\"},\"exam_data\":[{\"name\":\"JEE\"}]}]}]}}");
 
             var reply = API_Manager.Search_Shop_Cources(1, "phy", 2, 1).data as Published_Course_Responce_Parameter;
 
