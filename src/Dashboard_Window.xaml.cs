@@ -844,10 +844,7 @@ namespace WelneNia
         /// </summary>
         private void Reset_pdf_UI()
         {
-            Display_Area_pdf_border.Children.Clear();
-            Display_Area_pdf.Visibility = Visibility.Collapsed;
-            Normal_grid.Visibility = Visibility.Visible;
-            App.pdf_click = false;
+            Back_Button_pdf_MouseDown(null, null);
         }
 
         /// <summary>
