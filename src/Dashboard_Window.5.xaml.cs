@@ -544,7 +544,8 @@ namespace WelneNia
         /// <summary>
         /// Needs video_token from the last result load. The API call only gates on status; playback
         /// uses discussion_video.file_url. Title, chat and course values come from
-        /// Current_Selected_Stream even when the result was opened from a folder.
+        /// Current_Selected_Stream even when the result was opened from a folder; from the Live
+        /// Tests tab no stream may be selected, and then they are left empty (the video has no chat).
         /// </summary>
         private void Subjective_Result_Window_Discussion_Video_event(object sender, EventArgs e)
         {
@@ -566,11 +567,11 @@ namespace WelneNia
                         // with v=abc. This overwrites the shared Current_Playing_Video_URL, which
                         // the Video_Player launch also reads.
                         Current_Playing_Video_URL = @"https://www.youtube.com/watch?v=" + subjective_Test_Model.discussion_video.file_url;
-                        var youtube_player = new YoutbeLive(Current_Selected_Stream.title, Current_Playing_Video_URL, User_Profile_Details.mobile,
+                        var youtube_player = new YoutbeLive(Current_Selected_Stream?.title, Current_Playing_Video_URL, User_Profile_Details.mobile,
                         this, false, User_Profile_Details.mobile, User_Profile_Details.name,
-                        User_Profile_Details.id, Current_Selected_Stream.chat_node, Current_Selected_Stream.id, Current_Selected_Stream.payload.course_id,
-                        Current_Selected_Stream.is_chat_locked == "1", Current_Selected_Stream.is_drm, Current_Selected_Stream.vdc_id,
-                        null, null, Bottom_menu, null, Current_Selected_Stream.payload.tile_id)
+                        User_Profile_Details.id, Current_Selected_Stream?.chat_node, Current_Selected_Stream?.id, Current_Selected_Stream?.payload?.course_id,
+                        Current_Selected_Stream?.is_chat_locked == "1", Current_Selected_Stream?.is_drm, Current_Selected_Stream?.vdc_id,
+                        null, null, Bottom_menu, null, Current_Selected_Stream?.payload?.tile_id)
                         {
                             Owner = this,
                             Topmost = true

@@ -230,10 +230,11 @@ namespace WelneNia
                 {
                     if (chat_Save_PDF)
                     {
-                        // A PDF opened from chat is never downloadable. Otherwise the flag comes
-                        // from the selected stream when content_type is "0" and from the selected
-                        // folder for other content types.
-                        Web_Link_Viewer _Viewer = new Web_Link_Viewer(this.Recent_Resource_Name, PDF_Downloading_Link + "#toolbar=0", false, CurrentData, this.Course_Details);
+                        // A PDF opened from chat is never downloadable, and it has no course item
+                        // (a live class opened from the Live Classes tab has none selected).
+                        // Otherwise the flag comes from the selected stream when content_type is
+                        // "0" and from the selected folder for other content types.
+                        Web_Link_Viewer _Viewer = new Web_Link_Viewer(this.Recent_Resource_Name, PDF_Downloading_Link + "#toolbar=0", false);
 
                         _Viewer.Topmost = true;
                         _Viewer.Owner = this;

@@ -200,15 +200,16 @@ namespace WelneNia
         }
 
         /// <summary>
-        /// The chat control may raise this from any thread, so all teardown runs inside
-        /// Dispatcher.Invoke. The shared isClosing flag makes the teardown run once, whether it
-        /// starts here, from the close button, from the watermark or from Window_Closed.
+        /// The chat control may raise this from any thread, so all teardown runs on the
+        /// dispatcher, queued and not waited for, so the chat's MQTT thread is free again before
+        /// the close disconnects it. The shared isClosing flag makes the teardown run once, whether
+        /// it starts here, from the close button, from the watermark or from Window_Closed.
         /// </summary>
         private void Chat_Control_End_session(object? sender, EventArgs e)
         {
             try
             {
-                Dispatcher.Invoke(() =>
+                Dispatcher.InvokeAsync(() =>
                 {
                     if (!isClosing)
                     {

@@ -475,14 +475,15 @@ namespace WelneNia
         }
 
         /// <summary>
-        /// The chat may raise this from any thread. After the window has closed the live-class tab
-        /// is told, and the feedback dialog opens when live-class feedback is on.
+        /// The chat may raise this from any thread. It is queued, not waited for, so the chat's
+        /// MQTT thread is free again before the close disconnects it. After the window has closed
+        /// the live-class tab is told, and the feedback dialog opens when live-class feedback is on.
         /// </summary>
         private void Chat_Control_End_session(object sender, EventArgs e)
         {
             try
             {
-                Dispatcher.Invoke(() =>
+                Dispatcher.InvokeAsync(() =>
                 {
                     if (isClosing)
                     {
