@@ -36,10 +36,9 @@ namespace WelneNia
 
         private void Close_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            // Ignores further clicks on the close icon once a close has begun, so a second
-            // confirmation dialog cannot stack on the first.
+            // Ignores further clicks on the close icon once the window is closing. Window_Closing
+            // sets the flag, so a No below leaves the close icon and the speed meter working.
             if (_isClosing) return;
-            _isClosing = true;
             // Before leaving, any offline video still marked "Processing" for this user is
             // counted, so the student can be warned that a download would be cut off.
             if (App.localDatabase.Get_Offline_Video_Count_By_Underprocessing_User_ID(App.User_ID, "Processing") != 0)
