@@ -532,8 +532,6 @@ namespace WelneNia.Controls
                                                     };
                                                     displayerPin.PinClick += Message_PinClick;
 
-                                                    displayerPin.openpdffile += this.openpdf_file;
-
                                                     Grid gridPin = new Grid()
                                                     {
                                                         Margin = new Thickness(0, 5, 0, 5),

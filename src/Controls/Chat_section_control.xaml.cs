@@ -1898,10 +1898,13 @@ namespace WelneNia.Controls
         public event EventHandler On_openWebViewLink;
         private void Message_WebLinkClick(object sender, EventArgs e)
         {
-            string link_URL = (sender as WebViewDisplayer).Message.Text;
-            App.link_Name = (sender as WebViewDisplayer).msgInfo.Name;
+            // Link bubbles of the group chat are Chats_weblink_displayer; the name shown is the
+            // sender's, as msgInfo.Name holds it. The link opens here like a pinned PDF.
+            string link_URL = (sender as Chats_weblink_displayer).Message.Text;
+            App.link_Name = (sender as Chats_weblink_displayer).User_Name.Text;
             App.chat_message_Link_URL = link_URL;
             On_openWebViewLink?.Invoke(this, e);
+            new Web_Link_Viewer(App.link_Name, link_URL, false) { Topmost = true }.ShowDialog();
         }
 
         public event EventHandler On_savepdf;
@@ -2081,7 +2084,7 @@ namespace WelneNia.Controls
 
         private void Upload_PDF_Click(object sender, RoutedEventArgs e)
         {
-           
+            Attached_menu_control_Pdf_upload_Click(sender, e);
         }
 
         private void Upload_Audio_Click(object sender, RoutedEventArgs e)
@@ -2091,7 +2094,7 @@ namespace WelneNia.Controls
 
         private void Upload_Image_Click(object sender, RoutedEventArgs e)
         {
-          
+            Attached_menu_control_Image_upload_Click(sender, e);
         }
 
         private void attached_image_MouseDown(object sender, MouseButtonEventArgs e)
