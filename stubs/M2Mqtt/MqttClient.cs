@@ -20,7 +20,7 @@ namespace uPLibrary.Networking.M2Mqtt
     {
         public delegate void MqttMsgPublishEventHandler(object sender, MqttMsgPublishEventArgs e);
 
-        /// <summary>Raised, on MQTTnet's thread, for each message received on a subscribed topic.</summary>
+        /// <summary>Raised, on a thread-pool thread and in order, for each message received on a subscribed topic.</summary>
         public event MqttMsgPublishEventHandler MqttMsgPublishReceived;
 
         private const int Broker_Port = 1883;
@@ -28,14 +28,19 @@ namespace uPLibrary.Networking.M2Mqtt
         private readonly IMqttClient Client;
         private readonly List<Tuple<string[], byte[]>> Pending_Subscriptions = new List<Tuple<string[], byte[]>>();
         private ushort Message_Id;
+        private Task Dispatch_Queue = Task.CompletedTask;
 
         public MqttClient(string brokerHostName)
         {
             Broker_Host = brokerHostName;
             Client = new MqttClientFactory().CreateMqttClient();
+            // Handlers run one after another on a queue of their own, as on M2Mqtt's dispatch thread,
+            // so MQTTnet's receive loop (and Disconnect, which waits for it) never waits for a handler.
             Client.ApplicationMessageReceivedAsync += e =>
             {
-                MqttMsgPublishReceived?.Invoke(this, new MqttMsgPublishEventArgs(e.ApplicationMessage.Payload.ToArray()));
+                var args = new MqttMsgPublishEventArgs(e.ApplicationMessage.Payload.ToArray());
+                lock (Pending_Subscriptions)
+                    Dispatch_Queue = Dispatch_Queue.ContinueWith(_ => MqttMsgPublishReceived?.Invoke(this, args));
                 return Task.CompletedTask;
             };
         }
