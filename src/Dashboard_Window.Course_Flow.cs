@@ -149,6 +149,9 @@ namespace WelneNia
                     Viewer.Tag = this.Page_Heading.Text;
                     this.book_Displayer = Viewer;
                     this.Hide_Top_Filters();
+                    // At layer 3 the tiles filter the loaded list by type; the page keeps them.
+                    if (this.Current_Layer == 3)
+                        this.Display_Shop_Course_Tiles();
                     if (is_Folder_Click)
                     {
                         Add_And_Manage_Folder_and_Tile(Viewer);
@@ -239,6 +242,9 @@ namespace WelneNia
             Display_Area.Children.Clear();
             Display_Area.Children.Add(Display_Windows.Peek().Display_Window);
             Page_Heading.Text = Viewer.Course_Details.course_detail.title;
+            // The course opens again from its top layer, as from the list, not at the layer the
+            // purchase was started from.
+            Current_Layer = 0;
             if (Recent_Book != null && Recent_Book.id == Course_ID)
             {
                 book_Displayer = null;

@@ -674,6 +674,8 @@ namespace WelneNia
                 // Both page counters advance together; the worker requests the page held in page.
                 App.combocourse_PageNo++;
                 page++;
+                // The next page is added to the list on screen; an empty last page clears nothing.
+                Is_Loading_More_Data = true;
                 LoadingBackgroundWorker loading_Form = new LoadingBackgroundWorker()
                 {
                     Owner = Window.GetWindow(this)
