@@ -416,6 +416,8 @@ namespace WelneNia
                 {
                     MessageBox.Show("You can't Upload Now", "Information");
                 }
+                // On the upload path App.upload_check is set only by the upload's outcome.
+                return;
             }
             else
             {
@@ -467,7 +469,7 @@ namespace WelneNia
         {
             if (!Helper.Check_Internet_Connection())
             {
-                MessageBox.Show("Internet connection is lost. Please check your internet connection and try again.", "Information");
+                Application.Current.Dispatcher.Invoke(() => MessageBox.Show("Internet connection is lost. Please check your internet connection and try again.", "Information"));
                 return null;
             }
             RegionEndpoint bucketRegion = App.clientdetails.S3_Region;
@@ -525,12 +527,12 @@ namespace WelneNia
             }
             catch (AmazonS3Exception)
             {
-                MessageBox.Show("Answer Not Uploaded");
+                Application.Current.Dispatcher.Invoke(() => MessageBox.Show("Answer Not Uploaded"));
                 App.upload_check = false;
             }
             catch (Exception)
             {
-                MessageBox.Show("Answer Not Uploaded");
+                Application.Current.Dispatcher.Invoke(() => MessageBox.Show("Answer Not Uploaded"));
                 App.upload_check = false;
             }
             return null;

@@ -246,7 +246,7 @@ namespace WelneNia
         {
             if (!Helper.Check_Internet_Connection())
             {
-                MessageBox.Show("Internet connection is lost. Please check your internet connection and try again.", "Information", MessageBoxButton.OK);
+                Application.Current.Dispatcher.Invoke(() => MessageBox.Show("Internet connection is lost. Please check your internet connection and try again.", "Information", MessageBoxButton.OK));
                 return null;
             }
 
@@ -307,13 +307,13 @@ namespace WelneNia
             {
                 // S3 errors and all other errors are handled the same way: a message, a cleared
                 // App.upload_check and a null result.
-                MessageBox.Show("Answer Not Uploaded");
+                Application.Current.Dispatcher.Invoke(() => MessageBox.Show("Answer Not Uploaded"));
                 App.upload_check = false;
                 return null;
             }
             catch (Exception)
             {
-                MessageBox.Show("Answer Not Uploaded");
+                Application.Current.Dispatcher.Invoke(() => MessageBox.Show("Answer Not Uploaded"));
                 App.upload_check = false;
                 return null;
             }
@@ -329,7 +329,7 @@ namespace WelneNia
         {
             if (!Helper.Check_Internet_Connection())
             {
-                MessageBox.Show("Internet connection is lost. Please check your internet connection and try again.", "Information", MessageBoxButton.OK);
+                Application.Current.Dispatcher.Invoke(() => MessageBox.Show("Internet connection is lost. Please check your internet connection and try again.", "Information", MessageBoxButton.OK));
                 return null;
             }
 
@@ -369,13 +369,13 @@ namespace WelneNia
             }
             catch (AmazonS3Exception)
             {
-                MessageBox.Show("Answer Not Uploaded");
+                Application.Current.Dispatcher.Invoke(() => MessageBox.Show("Answer Not Uploaded"));
                 App.upload_check = false;
                 return null;
             }
             catch (Exception)
             {
-                MessageBox.Show("Answer Not Uploaded");
+                Application.Current.Dispatcher.Invoke(() => MessageBox.Show("Answer Not Uploaded"));
                 App.upload_check = false;
                 return null;
             }

@@ -612,10 +612,10 @@ namespace WelneNia
                                 Load_Offline_Video_Status_Data();
                                 try
                                 {
-                                    // The "no courses" message appears only on page 0 when no
-                                    // groups come back. An empty later page adds nothing.
+                                    // The "no courses" message appears only on the first page
+                                    // (page 1) when no groups come back. An empty later page adds nothing.
                                     if ((res.data as Published_Course_Responce_Parameter).data.Count == 0
-                                    && Shop_Course_Searching_Page == 0)
+                                    && Shop_Course_Searching_Page == 1)
                                     {
                                         TextBlock no_Course_Data = new TextBlock
                                         {
@@ -655,11 +655,9 @@ namespace WelneNia
                                     });
 
                                 }
-                                // A page is full when count equals limit, so more results may
-                                // follow and the tile row opens to 300; otherwise it collapses to
-                                // 0. With limit 10, count 10 gives 300 and count 7 gives 0. Each
-                                // successful type overwrites this, so the last one decides.
-                                if (((res.data as Published_Course_Responce_Parameter)).count == ((res.data as Published_Course_Responce_Parameter)).limit)
+                                // The tile row opens to 300 once anything (tiles or the "no
+                                // courses" message) was added; otherwise it stays at 0.
+                                if (Tiles_Area.Children.Count > 0)
                                 {
                                     Grid_Row_Tiles_Area.Height = new GridLength(300);
                                 }

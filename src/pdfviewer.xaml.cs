@@ -41,15 +41,13 @@ namespace WelneNia
                     pdfwebview.CoreWebView2.Settings.AreBrowserAcceleratorKeysEnabled = false;
                     pdfwebview.CoreWebView2.Settings.AreDefaultContextMenusEnabled = false;
                     pdfwebview.CoreWebView2.Settings.HiddenPdfToolbarItems = CoreWebView2PdfToolbarItems.Save | CoreWebView2PdfToolbarItems.Print | CoreWebView2PdfToolbarItems.SaveAs | CoreWebView2PdfToolbarItems.FullScreen | CoreWebView2PdfToolbarItems.MoreSettings;
-                    // A null array makes this throw, which is caught below and shown as an error.
-                    // Base64 grows the data by a third; for example, 3 MB of PDF becomes a 4 MB
-                    // string.
-                    string base64data = Convert.ToBase64String(data);
-                    // The whole PDF is inlined as a data URL, so nothing is written to disk or
-                    // fetched again.
-                    string iframeHtmlString = "<iframe src='data:application/pdf;base64," + base64data + "' width='100%' height='100%'></iframe>";
-
-                    pdfwebview.CoreWebView2.NavigateToString(iframeHtmlString);
+                    // The PDF is answered from memory for one fixed address, so nothing is written to
+                    // disk and its size is not bound by NavigateToString's 2 MB limit.
+                    const string Pdf_Url = "https://welnenia.offline/document.pdf";
+                    pdfwebview.CoreWebView2.AddWebResourceRequestedFilter(Pdf_Url, CoreWebView2WebResourceContext.All, CoreWebView2WebResourceRequestSourceKinds.All);
+                    pdfwebview.CoreWebView2.WebResourceRequested += (s, e) => e.Response = webView2Environment.CreateWebResourceResponse(
+                        new MemoryStream(data, false), 200, "OK", "Content-Type: application/pdf\nCache-Control: no-store");
+                    pdfwebview.CoreWebView2.Navigate(Pdf_Url);
                 }
                 else
                 {

@@ -174,6 +174,13 @@ namespace WelneNia.Controls
                                 group_id = Group_Id,
                                 is_edited = isEditing ? "1" : "0"
                             };
+                            if (message.message.type == "reply")
+                            {
+                                message.message.reply_Id = rep_Id;
+                                message.message.reply_Content = replyMess.Text;
+                                message.message.reply_Image = rep_Image;
+                                message.message.reply_Time = replyTime.Text;
+                            }
                         };
                         if (isEditing)
                         {
@@ -732,6 +739,11 @@ namespace WelneNia.Controls
                                         var messageInfo = pdfDisplayer.Tag as MessageDisplayerInfo;
                                         return messageInfo != null && messageInfo.message_id.Contains(messageId);
                                     }
+                                    else if (child is MessageReply_UserControl replyDisplayer)
+                                    {
+                                        var messageInfo = replyDisplayer.Tag as MessageDisplayerInfo;
+                                        return messageInfo != null && messageInfo.message_id.Contains(messageId);
+                                    }
                                     return false;
                                 });
                         });
@@ -971,10 +983,10 @@ namespace WelneNia.Controls
                 message_id = message.id.ToString(),
                 pin = message.pin.ToString(),
                 type = message.type,
-                reply_Content = "",
-                reply_Id = "",
-                reply_Image = "",
-                reply_Time = "",
+                reply_Content = message.reply_Content,
+                reply_Id = message.reply_Id,
+                reply_Image = message.reply_Image,
+                reply_Time = message.reply_Time,
                 is_edited = message.is_edited
             };
 

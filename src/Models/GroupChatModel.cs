@@ -38,6 +38,13 @@ namespace WelneNia.Models
             /// </summary>
             public bool isplaying { get; set; }
             public string profile_picture { get; set; }
+            /// <summary>
+            /// Set on a reply: the answered message's id, text, image URL and time, as in MessageDisplayerInfo.
+            /// </summary>
+            public string reply_Id { get; set; }
+            public string reply_Content { get; set; }
+            public string reply_Image { get; set; }
+            public string reply_Time { get; set; }
 
         }
 

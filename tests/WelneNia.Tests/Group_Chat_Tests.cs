@@ -32,7 +32,7 @@ namespace WelneNia.Tests
             string history = "[{\"id\":1,\"group_id\":9,\"created\":\"x\",\"message\":{\"id\":\"101\",\"pin\":\"0\",\"date\":1764583200000,"
                 + "\"name\":\"Asha\",\"type\":\"text\",\"userId\":\"12\",\"message\":\"Hello\",\"is_edited\":\"1\"}},"
                 + "{\"id\":2,\"group_id\":9,\"created\":\"x\",\"message\":{\"id\":102,\"pin\":1,\"date\":1764583260000,"
-                + "\"name\":\"Ravi\",\"type\":\"reply\",\"userId\":13,\"message\":\"Thanks\"}}]";
+                + "\"name\":\"Ravi\",\"type\":\"reply\",\"userId\":13,\"message\":\"Thanks\",\"reply_Id\":\"101\",\"reply_Content\":\"Hello\"}}]";
 
             var messages = JsonSerializer.Deserialize<List<GroupChatModel.Root>>(history);
 
@@ -40,16 +40,18 @@ namespace WelneNia.Tests
             Assert.Equal("1", messages[1].message.pin.ToString());
             Assert.Equal("1", messages[0].message.is_edited);
             Assert.Equal("reply", messages[1].message.type);
+            Assert.Equal("Hello", messages[1].message.reply_Content);
         }
 
         [Fact]
-        public void Sent_Message_Carries_The_Room_And_The_Edited_Chat()
+        public void Sent_Message_Carries_The_Room_The_Edited_Chat_And_The_Message_Replied_To()
         {
             var send = new GroupChatModel.SendMessage
             {
                 roomId = 9,
                 chatId = "101",
-                message = new GroupChatModel.MessageModel { id = "101", type = "text", message = "Hi", userId = "12", group_id = 9, is_edited = "1" }
+                message = new GroupChatModel.MessageModel { id = "101", type = "reply", message = "Hi", userId = "12", group_id = 9, is_edited = "1",
+                    reply_Id = "100", reply_Content = "Hello" }
             };
 
             using var json = JsonDocument.Parse(JsonSerializer.Serialize(send));
@@ -58,6 +60,8 @@ namespace WelneNia.Tests
             Assert.Equal("101", json.RootElement.GetProperty("chatId").GetString());
             Assert.Equal("Hi", json.RootElement.GetProperty("message").GetProperty("message").GetString());
             Assert.Equal("1", json.RootElement.GetProperty("message").GetProperty("is_edited").GetString());
+            Assert.Equal("100", json.RootElement.GetProperty("message").GetProperty("reply_Id").GetString());
+            Assert.Equal("Hello", json.RootElement.GetProperty("message").GetProperty("reply_Content").GetString());
         }
     }
 }
