@@ -20,7 +20,7 @@ namespace Backend
         public static readonly object Lock = new object();
 
         /// <summary>The catalogue: data.json beside the program.</summary>
-        public static JObject Data = new JObject();
+        public static JObject Data;
 
         /// <summary>Accounts (User_Data fields plus "password"), and the user of each session token.</summary>
         public static readonly List<JObject> Users = new List<JObject>();
@@ -31,10 +31,7 @@ namespace Backend
 
         public static void Load()
         {
-            foreach (string file in Directory.GetFiles(AppContext.BaseDirectory, "data*.json").OrderBy(f => f))
-            {
-                Data.Merge(JObject.Parse(File.ReadAllText(file)));
-            }
+            Data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")));
         }
 
         public static HashSet<string> Library_Of(JObject user)
