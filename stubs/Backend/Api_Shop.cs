@@ -43,6 +43,7 @@ namespace Backend
             app.MapGet("/website/buy_now/window_buy_course/{id}/", (string id, HttpContext context) => Payment_Page("Buy course", id, context));
             app.MapGet("/web/Payment/paymentwindow", (HttpContext context) => Payment_Page("Buy course", null, context));
             app.MapGet("/web/Payment/extend_payment_window", (HttpContext context) => Payment_Page("Extend validity", null, context));
+            app.MapGet("/web/book_store", Book_Store_Page);
         }
 
         /// <summary>
@@ -265,6 +266,16 @@ namespace Backend
                 + "<p>Course: <b>" + WebUtility.HtmlEncode(title) + "</b></p>"
                 + "<p>Payment is not available here. Close this window to go back.</p></body></html>";
             return Results.Content(html, "text/html; charset=utf-8");
+        }
+
+        /// <summary>
+        /// The book store that the side menu opens (book_store_link): the shop's courses and their prices.
+        /// </summary>
+        private static IResult Book_Store_Page()
+        {
+            string rows = string.Concat(Courses().Select(course => "<li>" + WebUtility.HtmlEncode((string)course["title"]) + ": " + WebUtility.HtmlEncode((string)course["course_sp"]) + "</li>"));
+            return Results.Content("<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>Book Store</title></head>"
+                + "<body style=\"font-family: sans-serif; margin: 40px;\"><h2>Book Store</h2><ul>" + rows + "</ul></body></html>", "text/html; charset=utf-8");
         }
 
         /// <summary>
