@@ -17,8 +17,8 @@ namespace Backend
         /// </summary>
         private static void Map_Pages(WebApplication app)
         {
-            app.MapGet("/web/Course/get_html_content", (HttpContext context) => Get_Html_Content(Read_Data(context)));
-            app.MapGet("/web/Course/course_transfer_windows", (HttpContext context) => Course_Transfer_Windows(Read_Data(context)));
+            app.MapGet("/web/Course/get_html_content", (HttpContext context) => Get_Html_Content(Api.Read_Page_Data(context)));
+            app.MapGet("/web/Course/course_transfer_windows", (HttpContext context) => Course_Transfer_Windows(Api.Read_Page_Data(context)));
         }
 
         /// <summary>
@@ -35,9 +35,9 @@ namespace Backend
             }
             if (html == null)
             {
-                return Page("Not found", "<p>This page is not available.</p>", StatusCodes.Status404NotFound);
+                return Api.Html_Page("Not found", "<p>This page is not available.</p>", StatusCodes.Status404NotFound);
             }
-            return Page("Concept", html, StatusCodes.Status200OK);
+            return Api.Html_Page("Concept", html);
         }
 
         /// <summary>
@@ -51,12 +51,12 @@ namespace Backend
             {
                 if (!Store.Sessions.TryGetValue((string)data["jwt"] ?? "", out JObject user))
                 {
-                    return Page("Course transfer", "<h2>Course transfer</h2><p>You are logged out. Please log in again.</p>", StatusCodes.Status200OK);
+                    return Api.Html_Page("Course transfer", "<h2>Course transfer</h2><p>You are logged out. Please log in again.</p>");
                 }
                 body.Append("<p>Courses in the library of " + WebUtility.HtmlEncode((string)user["name"]) + ":</p><ul>");
                 foreach (string course_id in Store.Library_Of(user))
                 {
-                    body.Append("<li>" + WebUtility.HtmlEncode((string)Find_Course(course_id)?["title"] ?? course_id) + "</li>");
+                    body.Append("<li>" + WebUtility.HtmlEncode((string)Api_Shop.Find_Course(course_id)?["title"] ?? course_id) + "</li>");
                 }
                 body.Append("</ul>");
                 if (!Store.Library_Of(user).Any())
@@ -65,27 +65,8 @@ namespace Backend
                 }
             }
             body.Append("<p>Courses cannot be transferred to another account from here.</p>");
-            return Page("Course transfer", body.ToString(), StatusCodes.Status200OK);
+            return Api.Html_Page("Course transfer", body.ToString());
         }
 
-        /// <summary>
-        /// The JSON in ?data= (base64 of the JSON, as Crypto.AES_ENCRYPT_FOR_PAYMENT makes it; a "+"
-        /// of the base64 arrives as a space since the client does not escape it).
-        /// </summary>
-        private static JObject Read_Data(HttpContext context)
-        {
-            string data = context.Request.Query["data"].ToString().Replace(' ', '+');
-            return JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(data)));
-        }
-
-        /// <summary>
-        /// An HTML page with this title and body.
-        /// </summary>
-        private static IResult Page(string title, string body, int status)
-        {
-            string html = "<!doctype html><html><head><meta charset=\"utf-8\"><title>" + WebUtility.HtmlEncode(title) + "</title>"
-                + "<style>body { font-family: Arial, sans-serif; margin: 24px; line-height: 1.5; }</style></head><body>" + body + "</body></html>";
-            return Results.Content(html, "text/html; charset=utf-8", Encoding.UTF8, status);
-        }
     }
 }

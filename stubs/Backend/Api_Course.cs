@@ -42,7 +42,7 @@ namespace Backend
         private static JObject Get_Cources_Details(Api_Request request)
         {
             string course_id = request.Str("course_id");
-            JObject course = Find_Course(course_id);
+            JObject course = Api_Shop.Find_Course(course_id);
             JObject details = Store.Data["course_details"]?[course_id] as JObject;
             if (course == null || details == null)
             {
@@ -57,7 +57,7 @@ namespace Backend
             {
                 detail[field.Name] = field.Value.DeepClone();
             }
-            detail["is_purchased"] = Is_Purchased(request.User, course) ? "1" : "0";
+            detail["is_purchased"] = Api_Shop.Is_Purchased(request.User, course) ? "1" : "0";
             return Api.Ok(new JObject { ["course_detail"] = detail, ["tiles"] = details["tiles"].DeepClone() });
         }
 
@@ -73,14 +73,14 @@ namespace Backend
         {
             string course_id = request.Str("course_id");
             string tile_id = request.Str("tile_id");
-            JObject course = Find_Course(course_id);
+            JObject course = Api_Shop.Find_Course(course_id);
             JObject tile = (Store.Data["course_details"]?[course_id]?["tiles"] as JArray)?.OfType<JObject>().FirstOrDefault(item => (string)item["id"] == tile_id);
             JToken content = Store.Data["course_content"]?[course_id]?[tile_id];
             if (course == null || tile == null || content == null)
             {
                 return Api.Fail("No content found.");
             }
-            bool purchased = Is_Purchased(request.User, course);
+            bool purchased = Api_Shop.Is_Purchased(request.User, course);
             switch ((string)tile["type"])
             {
                 case "overview":
@@ -123,14 +123,14 @@ namespace Backend
         {
             string course_id = request.Str("course_id");
             string folder_id = request.Str("folder_id");
-            JObject course = Find_Course(course_id);
+            JObject course = Api_Shop.Find_Course(course_id);
             JToken tile_content = Store.Data["course_content"]?[course_id]?[request.Str("tile_id")];
             JObject folder = Objects_Under(tile_content).FirstOrDefault(item => item["files"] != null && (string)item["id"] == folder_id);
             if (course == null || folder == null)
             {
                 return Api.Fail("This folder is not available.");
             }
-            return Api.Ok(Folder_Listing(folder, Is_Purchased(request.User, course)));
+            return Api.Ok(Folder_Listing(folder, Api_Shop.Is_Purchased(request.User, course)));
         }
 
         /// <summary>
@@ -139,7 +139,7 @@ namespace Backend
         /// </summary>
         private static JObject Get_Combo_Course_List(Api_Request request)
         {
-            JObject combo = Find_Course(request.Str("course_id"));
+            JObject combo = Api_Shop.Find_Course(request.Str("course_id"));
             string ids = (string)combo?["combo_course_ids"] ?? "";
             if (combo == null || ids.Trim() == "")
             {
@@ -147,7 +147,7 @@ namespace Backend
             }
             string search = request.Str("search").Trim();
             IEnumerable<JToken> courses = ids.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
-                .Select(Find_Course)
+                .Select(Api_Shop.Find_Course)
                 .Where(course => course != null && ((string)course["title"] ?? "").Contains(search, StringComparison.OrdinalIgnoreCase))
                 .Select(course => Summary_For(request.User, course));
             return Api.Ok(Api.Page(courses, Math.Max(request.Int("page"), 1) - 1, Page_Size), "", Page_Size);
@@ -181,23 +181,6 @@ namespace Backend
             return Api.Ok(new JObject { ["link"] = item["file_url"].DeepClone() });
         }
 
-        /// <summary>
-        /// A course's summary (Course_Data) from data.json "courses", or null.
-        /// </summary>
-        private static JObject Find_Course(string id)
-        {
-            return (Store.Data["courses"] as JArray)?.OfType<JObject>().FirstOrDefault(course => (string)course["id"] == id);
-        }
-
-        /// <summary>
-        /// Whether the user has the course: a free course (mrp not above 0) in the user's library.
-        /// Billing answers unpaid, so a paid course never counts as bought.
-        /// </summary>
-        private static bool Is_Purchased(JObject user, JObject course)
-        {
-            double.TryParse((string)course["mrp"], NumberStyles.Float, CultureInfo.InvariantCulture, out double mrp);
-            return mrp <= 0 && Store.Library_Of(user).Contains((string)course["id"]);
-        }
 
         /// <summary>
         /// A copy of a course's summary with is_purchased for this user.
@@ -205,7 +188,7 @@ namespace Backend
         private static JObject Summary_For(JObject user, JObject course)
         {
             JObject summary = (JObject)course.DeepClone();
-            summary["is_purchased"] = Is_Purchased(user, course) ? "1" : "0";
+            summary["is_purchased"] = Api_Shop.Is_Purchased(user, course) ? "1" : "0";
             return summary;
         }
 

@@ -246,26 +246,11 @@ namespace Backend
         /// </summary>
         private static IResult Payment_Page(string heading, string course_id, HttpContext context)
         {
-            string data = context.Request.Query["data"].ToString();
-            if (course_id == null && data.Length > 0)
-            {
-                try
-                {
-                    // The program puts the base64 into the address unescaped, so a '+' arrives as a space.
-                    JObject values = JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(data.Replace(' ', '+'))));
-                    course_id = (string)values["course_id"];
-                }
-                catch (Exception)
-                {
-                }
-            }
+            course_id = course_id ?? (string)Api.Read_Page_Data(context)["course_id"];
             JObject course = course_id == null ? null : Find_Course(course_id);
             string title = course == null ? "Unknown course" : (string)course["title"];
-            string html = "<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>" + heading + "</title></head>"
-                + "<body style=\"font-family: sans-serif; margin: 40px;\"><h2>" + heading + "</h2>"
-                + "<p>Course: <b>" + WebUtility.HtmlEncode(title) + "</b></p>"
-                + "<p>Payment is not available here. Close this window to go back.</p></body></html>";
-            return Results.Content(html, "text/html; charset=utf-8");
+            return Api.Html_Page(heading, "<h2>" + heading + "</h2><p>Course: <b>" + WebUtility.HtmlEncode(title) + "</b></p>"
+                + "<p>Payment is not available here. Close this window to go back.</p>");
         }
 
         /// <summary>
@@ -274,8 +259,7 @@ namespace Backend
         private static IResult Book_Store_Page()
         {
             string rows = string.Concat(Courses().Select(course => "<li>" + WebUtility.HtmlEncode((string)course["title"]) + ": " + WebUtility.HtmlEncode((string)course["course_sp"]) + "</li>"));
-            return Results.Content("<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>Book Store</title></head>"
-                + "<body style=\"font-family: sans-serif; margin: 40px;\"><h2>Book Store</h2><ul>" + rows + "</ul></body></html>", "text/html; charset=utf-8");
+            return Api.Html_Page("Book Store", "<h2>Book Store</h2><ul>" + rows + "</ul>");
         }
 
         /// <summary>
@@ -289,7 +273,7 @@ namespace Backend
         /// <summary>
         /// The course of an id, or null.
         /// </summary>
-        private static JObject Find_Course(string id)
+        public static JObject Find_Course(string id)
         {
             return Courses().FirstOrDefault(course => (string)course["id"] == id);
         }
@@ -301,8 +285,17 @@ namespace Backend
         private static JObject Shop_Course(JObject course, JObject user)
         {
             JObject item = (JObject)course.DeepClone();
-            item["is_purchased"] = Is_Free(course) && Store.Library_Of(user).Contains((string)course["id"]) ? "1" : "0";
+            item["is_purchased"] = Is_Purchased(user, course) ? "1" : "0";
             return item;
+        }
+
+        /// <summary>
+        /// Whether the user has the course: a free course in the user's library. Billing answers
+        /// unpaid, so a paid course never counts as bought.
+        /// </summary>
+        public static bool Is_Purchased(JObject user, JObject course)
+        {
+            return Is_Free(course) && Store.Library_Of(user).Contains((string)course["id"]);
         }
 
         /// <summary>

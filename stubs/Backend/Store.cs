@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -121,6 +123,33 @@ namespace Backend
                 ["limit"] = limit,
                 ["cd_time"] = Store.Data["cd_time"] ?? 0
             };
+        }
+
+        /// <summary>
+        /// The JSON of a web page's ?data=: base64 of the JSON, as Crypto.AES_ENCRYPT_FOR_PAYMENT
+        /// makes it (the client does not escape it, so a '+' arrives as a space); empty when it is not.
+        /// </summary>
+        public static JObject Read_Page_Data(HttpContext context)
+        {
+            try
+            {
+                return JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(context.Request.Query["data"].ToString().Replace(' ', '+'))));
+            }
+            catch (Exception)
+            {
+                return new JObject();
+            }
+        }
+
+        /// <summary>
+        /// A plain HTML page with this title and body.
+        /// </summary>
+        public static IResult Html_Page(string title, string body, int status = StatusCodes.Status200OK)
+        {
+            string html = "<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>" + WebUtility.HtmlEncode(title) + "</title><style>"
+                + "body{font-family:Segoe UI,Arial,sans-serif;margin:40px;color:#222;line-height:1.5}button{font-size:16px;padding:8px 20px;margin-right:10px}"
+                + "</style></head><body>" + body + "</body></html>";
+            return Results.Content(html, "text/html; charset=utf-8", Encoding.UTF8, status);
         }
 
         /// <summary>

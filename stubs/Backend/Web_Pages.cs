@@ -30,30 +30,17 @@ namespace Backend
         }
 
         /// <summary>
-        /// Decodes ?data= (base64 of JSON; a '+' in it arrives as a space), builds the page's body
-        /// under Store.Lock from the values and the raw parameter, and writes it as HTML.
+        /// Reads ?data= (and keeps it as it came, for the links a page makes) and builds the page's
+        /// body under Store.Lock from its values.
         /// </summary>
-        private static async Task Page(HttpContext context, Func<JObject, string, string> body)
+        private static IResult Page(HttpContext context, Func<JObject, string, string> body)
         {
             string raw = context.Request.Query["data"].ToString().Replace(' ', '+');
-            JObject data;
-            try
-            {
-                data = JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(raw)));
-            }
-            catch (Exception)
-            {
-                data = new JObject();
-            }
-            string html;
+            JObject data = Api.Read_Page_Data(context);
             lock (Store.Lock)
             {
-                html = body(data, raw);
+                return Api.Html_Page("Test", body(data, raw));
             }
-            context.Response.ContentType = "text/html; charset=utf-8";
-            await context.Response.WriteAsync("<!DOCTYPE html><html><head><meta charset=\"utf-8\"><style>"
-                + "body{font-family:Segoe UI,Arial,sans-serif;margin:40px;color:#222}button{font-size:16px;padding:8px 20px;margin-right:10px}"
-                + "</style></head><body>" + html + "</body></html>");
         }
 
         /// <summary>
@@ -188,8 +175,7 @@ namespace Backend
             }
             else if (name.EndsWith(".html"))
             {
-                context.Response.ContentType = "text/html; charset=utf-8";
-                await context.Response.WriteAsync("<!DOCTYPE html><html><body><h1>" + Text(name) + "</h1></body></html>");
+                await Api.Html_Page(name, "<h1>" + Text(name) + "</h1>").ExecuteAsync(context);
             }
             else
             {
