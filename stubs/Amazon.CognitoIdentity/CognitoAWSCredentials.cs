@@ -1,6 +1,7 @@
 // Stand-in for Amazon.CognitoIdentity.CognitoAWSCredentials (AWSSDK.CognitoIdentity, not served by the
-// registry). Cognito is a sign-in service, so this stand-in fetches no identity: asking it for
-// credentials throws, and an S3 call made with it fails before any request is sent.
+// registry). Cognito is a sign-in service, so this stand-in fetches no identity: its credentials are
+// named after the identity pool and hold no real keys. They let the program's S3 calls run against
+// the servers' stand-in (stubs/Backend), which checks no signature.
 using System;
 using Amazon;
 using Amazon.Runtime;
@@ -16,9 +17,13 @@ namespace Amazon.CognitoIdentity
             Identity_Pool_Id = identityPoolId;
         }
 
+        /// <summary>
+        /// Credentials named after the identity pool: its id is both the access key id and the
+        /// secret key. The SDK refuses an empty one, so the profile needs a pool id.
+        /// </summary>
         public override ImmutableCredentials GetCredentials()
         {
-            throw new InvalidOperationException("No identity service is configured, so the identity pool " + Identity_Pool_Id + " gives no AWS credentials.");
+            return new ImmutableCredentials(Identity_Pool_Id, Identity_Pool_Id, null);
         }
     }
 }
