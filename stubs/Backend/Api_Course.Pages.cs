@@ -1,5 +1,6 @@
 // Part of the stand-in for the platform's servers (see Program.cs): the course web pages that the
-// client opens under BASE_WEB_URL, a concept page and the course transfer page.
+// client opens under BASE_WEB_URL, a concept page and the course transfer page, and the join
+// address of a Zoom class.
 using System;
 using System.Linq;
 using System.Net;
@@ -19,6 +20,26 @@ namespace Backend
         {
             app.MapGet("/web/Course/get_html_content", (HttpContext context) => Get_Html_Content(Api.Read_Page_Data(context)));
             app.MapGet("/web/Course/course_transfer_windows", (HttpContext context) => Course_Transfer_Windows(Api.Read_Page_Data(context)));
+            app.MapGet("/web/zoom/{meeting_id}", Zoom_Meeting);
+        }
+
+        /// <summary>
+        /// The join_url of a Zoom class (video_type "9"): names the meeting of that id and says it
+        /// can't be joined here. Zoom is a host program and is not rebuilt.
+        /// </summary>
+        private static IResult Zoom_Meeting(string meeting_id)
+        {
+            JObject item;
+            lock (Store.Lock)
+            {
+                item = Store.Data.Descendants().OfType<JObject>().FirstOrDefault(content => (string)content["zoom_meeting_id"] == meeting_id);
+            }
+            if (item == null)
+            {
+                return Api.Html_Page("Not found", "<p>There is no Zoom meeting " + WebUtility.HtmlEncode(meeting_id) + ".</p>", StatusCodes.Status404NotFound);
+            }
+            return Api.Html_Page("Zoom meeting", "<h2>" + WebUtility.HtmlEncode((string)item["title"]) + "</h2><p>Zoom meeting "
+                + WebUtility.HtmlEncode(meeting_id) + "</p><p>Zoom meetings can't be joined here.</p>");
         }
 
         /// <summary>

@@ -24,6 +24,13 @@ namespace Backend
         /// </summary>
         private static readonly Dictionary<string, long> Added_At = new Dictionary<string, long>();
 
+        /// <summary>
+        /// The purchases and instalments that billing recorded in this run. Billing answers unpaid,
+        /// so nothing is ever recorded.
+        /// </summary>
+        private static readonly JArray Purchases = new JArray();
+        private static readonly JArray Installments = new JArray();
+
         public static void Map(WebApplication app)
         {
             Api.Signed_In(app, "get_api_version", request => Api.Ok(Store.Data["api_version"]));
@@ -212,12 +219,11 @@ namespace Backend
         }
 
         /// <summary>
-        /// One page (the first is 1) of the user's purchases, as kept in data.json. They are history
-        /// only: nothing in them makes a course bought.
+        /// One page (the first is 1) of the user's purchases.
         /// </summary>
         private static JObject Get_Purchase_History(Api_Request request)
         {
-            IEnumerable<JToken> mine = (Store.Data["purchase_history"] as JArray ?? new JArray())
+            IEnumerable<JToken> mine = Purchases
                 .Where(purchase => (string)purchase["user_id"] == (string)request.User["id"])
                 .Select(purchase =>
                 {
@@ -234,8 +240,7 @@ namespace Backend
         /// </summary>
         private static JObject Pending_Installment(Api_Request request)
         {
-            JArray installments = new JArray((Store.Data["installments"] as JArray ?? new JArray())
-                .Where(installment => (string)installment["subscription_code"] == request.Str("subscription_code")));
+            JArray installments = new JArray(Installments.Where(installment => (string)installment["subscription_code"] == request.Str("subscription_code")));
             return installments.Count == 0 ? Api.Fail("No instalments found for this purchase.") : Api.Ok(installments);
         }
 

@@ -1,8 +1,10 @@
 // Stand-in for the platform's test web pages under BASE_WEB_URL (part of the servers' stand-in, see
 // Program.cs): plain pages that name the test from the base64 JSON of ?data=, the result page that
-// takes a submission, one-page PDFs for the papers and notes that the data links to, and its course files.
+// takes a submission, one-page PDFs for the papers and notes that the data links to, and its course
+// files, with one test clip, tone and blank image (media/) for every video, audio and image.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -27,7 +29,21 @@ namespace Backend
             app.MapGet("/web/Test/create_test_window", (HttpContext context) => Page(context, Create_Test_Window));
             app.MapGet("/web/LiveTest/document", (HttpContext context) => Write_Pdf(context, context.Request.Query["title"].ToString()));
             app.MapGet("/files/{**name}", Course_File);
+            app.MapGet("/images/flags/{name}", Course_File);
         }
+
+        /// <summary>
+        /// The media file (under media/ beside the program) and content type served for each
+        /// extension. The HLS playlist and its segments (no file here) are served by name from media/hls/.
+        /// </summary>
+        private static readonly Dictionary<string, (string File, string Type)> Media_Files = new Dictionary<string, (string File, string Type)>
+        {
+            [".mp4"] = ("clip.mp4", "video/mp4"),
+            [".mp3"] = ("tone.mp3", "audio/mpeg"),
+            [".png"] = ("blank.png", "image/png"),
+            [".m3u8"] = (null, "application/vnd.apple.mpegurl"),
+            [".ts"] = (null, "video/mp2t")
+        };
 
         /// <summary>
         /// Reads ?data= (and keeps it as it came, for the links a page makes) and builds the page's
@@ -164,18 +180,26 @@ namespace Backend
         }
 
         /// <summary>
-        /// The course files that the data names under /files/: a PDF, or a notes or link page,
-        /// naming the file. Images, audio and video are not served.
+        /// The course files that the data names under /files/ (and the country flags): a PDF, or a
+        /// notes or link page, naming the file; or by extension the test clip, the HLS files, the
+        /// tone or the blank image, with range requests.
         /// </summary>
         private static async Task Course_File(HttpContext context, string name)
         {
-            if (name.EndsWith(".pdf"))
+            string extension = Path.GetExtension(name);
+            Media_Files.TryGetValue(extension, out (string File, string Type) media);
+            string path = Path.Combine(AppContext.BaseDirectory, "media", media.File ?? Path.Combine("hls", Path.GetFileName(name)));
+            if (extension == ".pdf")
             {
                 await Write_Pdf(context, name);
             }
-            else if (name.EndsWith(".html"))
+            else if (extension == ".html")
             {
                 await Api.Html_Page(name, "<h1>" + Text(name) + "</h1>").ExecuteAsync(context);
+            }
+            else if (media.Type != null && File.Exists(path))
+            {
+                await Results.File(path, media.Type, enableRangeProcessing: true).ExecuteAsync(context);
             }
             else
             {

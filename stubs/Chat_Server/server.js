@@ -73,16 +73,19 @@ io.on("connection", socket => {
     });
   });
 
-  // {roomId, userId}: the room's last page; {roomId, chatId}: the page before that message. An array of Root.
+  // {roomId, userId}: the room's last page, oldest first; {roomId, chatId}: the page before that message, newest first
+  // (the client inserts each message of it at the top). An array of Root.
   socket.on("fetchMessageHistory", arg => {
     const request = read(arg);
     const room = room_of(request.roomId);
+    const older = request.chatId !== undefined && request.chatId !== null;
     let end = room.messages.length;
-    if (request.chatId !== undefined && request.chatId !== null) {
+    if (older) {
       end = room.messages.findIndex(root => String(root.id) === String(request.chatId));
       if (end < 0) end = 0;
     }
-    socket.emit("fetchMessageHistory", room.messages.slice(Math.max(0, end - PAGE_SIZE), end));
+    const page = room.messages.slice(Math.max(0, end - PAGE_SIZE), end);
+    socket.emit("fetchMessageHistory", older ? page.reverse() : page);
   });
 
   // {roomId, message}: the message is kept with every field sent, a new id and unpinned, and goes to the whole room.
