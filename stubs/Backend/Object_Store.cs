@@ -40,14 +40,14 @@ namespace Backend
         }
 
         /// <summary>
-        /// Keeps the body (decoded when the SDK sends it aws-chunked) and its content type under
+        /// Keeps the body (which the SDK sends aws-chunked) and its content type under
         /// the key, and answers 200 with the ETag S3 gives: the MD5 of the bytes.
         /// </summary>
         private static async Task Put_Object(HttpContext context, string key)
         {
             MemoryStream body = new MemoryStream();
             await context.Request.Body.CopyToAsync(body);
-            byte[] bytes = context.Request.Headers.ContentEncoding.ToString().Contains("aws-chunked") ? Decode_Chunks(body.ToArray()) : body.ToArray();
+            byte[] bytes = Decode_Chunks(body.ToArray());
             if (bytes == null)
             {
                 context.Response.StatusCode = StatusCodes.Status400BadRequest;
