@@ -10,6 +10,7 @@ using System.Windows.Threading;
 using System.Reflection;
 using System.Net;
 using System.IO;
+using System.Globalization;
 using WelneNia.Models;
 using Windows.Devices.Geolocation;
 
@@ -373,10 +374,10 @@ namespace WelneNia
                 {
                     // Whole numbers parse directly, so "12" gives 12. A value such as "3.5" makes
                     // Convert.ToInt32 throw FormatException, and double.Parse then reads it with
-                    // the current culture. If both fail, the exception leaves the constructor.
+                    // the invariant culture. If both fail, the exception leaves the constructor.
                     Version = Convert.ToInt32(c_details.version);
                 }
-                catch { Version = double.Parse(c_details.version); }
+                catch { Version = double.Parse(c_details.version, CultureInfo.InvariantCulture); }
             }
 
             Data_Model Data = new Data_Model();
@@ -417,7 +418,7 @@ namespace WelneNia
             Increase_Progress(Loader);
             Debugging = Get_Debugging_State();
             Increase_Progress(Loader);
-            Convert.ToInt32(clientdetails.version);
+            Convert.ToDouble(clientdetails.version, CultureInfo.InvariantCulture);
             // FullName has the form "Name, Version=…, Culture=…, PublicKeyToken=…", so the first
             // comma-separated part is the simple assembly name. Both folder names below use it.
             Name = Assembly.GetExecutingAssembly().FullName.Split(',').First();
@@ -512,10 +513,10 @@ namespace WelneNia
                         Country_Check = "0";
                     }
 
-                    // Both versions are parsed with the current culture. A null or non-numeric
+                    // Both versions are parsed with the invariant culture. A null or non-numeric
                     // value throws into the catch after the switches above are already set.
-                    Server_App_Version = double.Parse(Version_data.version);
-                    Server_App_Min_Version = double.Parse(Version_data.min_version);
+                    Server_App_Version = double.Parse(Version_data.version, CultureInfo.InvariantCulture);
+                    Server_App_Min_Version = double.Parse(Version_data.min_version, CultureInfo.InvariantCulture);
                     // Only "1" marks a forced update. Any other value, null included, counts as a
                     // soft update.
                     Server_Soft_Update = Version_data.force_update == "1" ? false : true;
