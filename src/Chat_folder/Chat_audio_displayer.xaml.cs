@@ -203,6 +203,12 @@ namespace WelneNia.Chat_folder
 				App.currentlyPlayingAudio.StopAudio();
 				App.currentlyPlayingAudio = null;
 			}
+			if (App.currentlyPlayingAudiochat is Chat_audio_displayer previous && previous != this)
+			{
+				previous.mePlayer.Stop();
+				previous._Pauses1.Visibility = Visibility.Hidden;
+				previous._Plays1.Visibility = Visibility.Visible;
+			}
 			mePlayer.Source = new Uri(msgInfo.Message);
 			mePlayer.Play();
 			// Switch the visibility of the button and grid
