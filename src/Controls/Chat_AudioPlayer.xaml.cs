@@ -35,6 +35,7 @@ namespace WelneNia.Controls
             msgInfo = msg_info;
             Main_Area.CornerRadius = Self_Message ? new CornerRadius(15, 15, 0, 15) : new CornerRadius(15, 15, 15, 0);
             Msgkey = Msg_Key;
+            userID = user_ID;
             // A one-second timer drives the progress slider and the end-of-track button swap.
             DispatcherTimer timer = new DispatcherTimer();
             timer.Interval = TimeSpan.FromSeconds(1);
