@@ -47,12 +47,20 @@ namespace WelneNia.Controls
         /// <summary>
         /// Handles every MQTT publish. The payload is UTF-8 JSON, and its "type" field picks the
         /// action. This runs off the UI thread, so UI changes go through the dispatcher. A payload
-        /// that is not JSON throws here, before the switch. A missing or unknown type does nothing.
+        /// that is not JSON is ignored, before the switch. A missing or unknown type does nothing.
         /// </summary>
         private async void MqttClient_MqttMsgPublishReceived(object sender, MqttMsgPublishEventArgs e)
         {
             string message = Encoding.UTF8.GetString(e.Message);
-            JObject jsonObject = JObject.Parse(message);
+            JObject jsonObject;
+            try
+            {
+                jsonObject = JObject.Parse(message);
+            }
+            catch (JsonException)
+            {
+                return;
+            }
             
             string type = jsonObject["type"]?.ToString();
             switch (type)
@@ -374,12 +382,12 @@ namespace WelneNia.Controls
                     }
 
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    Application.Current.Dispatcher.Invoke(() => MessageBox.Show(ex.Message, "", MessageBoxButton.OK));
                 }
 
-                // Runs even when the posts above failed, since their errors are swallowed. After
+                // Runs even when the posts above failed, since their errors are only reported. After
                 // ConfigureAwait(false) it may run off the UI thread.
                 await Load_Subscribe_Chat().ConfigureAwait(false);
             }
