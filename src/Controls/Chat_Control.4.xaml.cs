@@ -222,14 +222,24 @@ namespace WelneNia.Controls
                 Id = data.Id
             };
 
-            await Client1
-            .Child(Chat_MasterNode)
-            .Child(Chat_Node)
-            .Child(Poll_Node)
-            .Child(data.key)
-            .Child("users")
-            .Child(App.User_ID)
-            .PutAsync(poll_User_data);
+            try
+            {
+                await Client1
+                .Child(Chat_MasterNode)
+                .Child(Chat_Node)
+                .Child(Poll_Node)
+                .Child(data.key)
+                .Child("users")
+                .Child(App.User_ID)
+                .PutAsync(poll_User_data);
+            }
+            catch (Exception ex)
+            {
+                Application.Current.Dispatcher.Invoke(new Action(() =>
+                {
+                    MessageBox.Show(ex.Message, "", MessageBoxButton.OK);
+                }));
+            }
         }
 
         /// <summary>
@@ -473,14 +483,24 @@ namespace WelneNia.Controls
 
                     if (int.Parse(poll_data.answer) == answer && poll_data.answer != "0")
                     {
-                        await Client1
-                       .Child(Chat_MasterNode)
-                       .Child(Chat_Node)
-                       .Child(Poll_Node)
-                       .Child(poll_data.firebase_key)
-                       .Child("users")
-                       .Child(App.User_ID)
-                       .PutAsync(poll_User_data);
+                        try
+                        {
+                            await Client1
+                           .Child(Chat_MasterNode)
+                           .Child(Chat_Node)
+                           .Child(Poll_Node)
+                           .Child(poll_data.firebase_key)
+                           .Child("users")
+                           .Child(App.User_ID)
+                           .PutAsync(poll_User_data);
+                        }
+                        catch (Exception ex)
+                        {
+                            Application.Current.Dispatcher.Invoke(new Action(() =>
+                            {
+                                MessageBox.Show(ex.Message, "", MessageBoxButton.OK);
+                            }));
+                        }
                     }
                     var pollNode = Client1
                        .Child(Chat_MasterNode)
