@@ -727,7 +727,17 @@ namespace WelneNia.Controls
                     // Making a request to the server API.
                     string response = await SendUpvotesUpdateAsync(sendUpvotesData);
 
-                    var upvotesPositiveresponseFromServer = JsonConvert.DeserializeObject<UpvotesPositiveResponseFromServer>(response);
+                    UpvotesPositiveResponseFromServer upvotesPositiveresponseFromServer;
+                    try
+                    {
+                        upvotesPositiveresponseFromServer = JsonConvert.DeserializeObject<UpvotesPositiveResponseFromServer>(response);
+                    }
+                    catch (JsonException)
+                    {
+                        // An error text from the request isn't JSON, so the raw text is shown.
+                        MessageBox.Show(response, "", MessageBoxButton.OK);
+                        return;
+                    }
 
 
                     // A non-null message is taken as success and closes voting for this user.
