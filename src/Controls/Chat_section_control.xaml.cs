@@ -722,27 +722,27 @@ namespace WelneNia.Controls
                                     if (child is Chat_message_displayer msgDisplayer)
                                     {
                                         var messageInfo = msgDisplayer.Tag as MessageDisplayerInfo;
-                                        return messageInfo != null && messageInfo.message_id.Contains(messageId);
+                                        return messageInfo != null && messageInfo.message_id == messageId;
                                     }
                                     else if (child is Chat_audio_displayer audioDisplayer)
                                     {
                                         var messageInfo = audioDisplayer.Tag as MessageDisplayerInfo;
-                                        return messageInfo != null && messageInfo.message_id.Contains(messageId);
+                                        return messageInfo != null && messageInfo.message_id == messageId;
                                     }
                                     else if (child is Chat_image_displayer imageDisplayer)
                                     {
                                         var messageInfo = imageDisplayer.Tag as MessageDisplayerInfo;
-                                        return messageInfo != null && messageInfo.message_id.Contains(messageId);
+                                        return messageInfo != null && messageInfo.message_id == messageId;
                                     }
                                     else if (child is Chat_pdf_displayer pdfDisplayer)
                                     {
                                         var messageInfo = pdfDisplayer.Tag as MessageDisplayerInfo;
-                                        return messageInfo != null && messageInfo.message_id.Contains(messageId);
+                                        return messageInfo != null && messageInfo.message_id == messageId;
                                     }
                                     else if (child is MessageReply_UserControl replyDisplayer)
                                     {
                                         var messageInfo = replyDisplayer.Tag as MessageDisplayerInfo;
-                                        return messageInfo != null && messageInfo.message_id.Contains(messageId);
+                                        return messageInfo != null && messageInfo.message_id == messageId;
                                     }
                                     return false;
                                 });
@@ -992,6 +992,8 @@ namespace WelneNia.Controls
 
             // Messages are keyed by id. An edit, pin or history re-send of a known id updates the
             // stored entry in place instead of adding a second one.
+            lock (Live_LOCK)
+            {
             var existingMessage = Message_List.FirstOrDefault(m => m.message_id == MessageInfo.message_id);
 
             if (existingMessage != null)
@@ -1006,12 +1008,11 @@ namespace WelneNia.Controls
                 existingMessage.reply_Image = MessageInfo.reply_Image;
                 existingMessage.reply_Time = MessageInfo.reply_Time;
 
-                // Any update to a known message resets pin to "0" on every other entry. This keeps
-                // at most one message marked as pinned, and it happens for edits too, not only pin
-                // changes.
+                // An update that marks a known message as pinned resets pin to "0" on every other
+                // entry. This keeps at most one message marked as pinned.
                 foreach (var msg in Message_List)
                 {
-                    if (msg.message_id != MessageInfo.message_id)
+                    if (MessageInfo.pin == "1" && msg.message_id != MessageInfo.message_id)
                     {
                         msg.pin = "0";
                     }
@@ -1032,6 +1033,7 @@ namespace WelneNia.Controls
                 // the 0.1 s timer. The tick then sorts and draws everything queued since the last
                 // tick in one pass on the UI thread.
                 LiveMessageSettingTimer.Start();
+            }
             }
         }
 
@@ -1212,6 +1214,8 @@ namespace WelneNia.Controls
         private void LiveMessageSettingTimer_Tick(object sender, EventArgs e)
         {
             LiveMessageSettingTimer.Stop();
+            lock (Live_LOCK)
+            {
             // The dates compared here are the display strings built in DisplayMessage. They match
             // the first exact pattern in Parse_Date_Time, so ordering depends on that format and
             // those patterns staying in step. OrderBy is stable, so messages with equal times keep
@@ -1221,6 +1225,7 @@ namespace WelneNia.Controls
             if (Message_List.Count > 0)
             {
                 No_messages.Visibility = Visibility.Hidden;
+                int insertAt = 0;
 
                 // Message_List does not change size inside this loop, so the index below reduces
                 // to j and every entry is visited oldest first. Entries that already have a bubble
@@ -1275,7 +1280,7 @@ namespace WelneNia.Controls
                                     // than left at the newly inserted top.
                                     if (isLoadingOldMessages)
                                     {
-                                        Chat_Holder.Children.Insert(0, chat_Grid);
+                                        Chat_Holder.Children.Insert(insertAt++, chat_Grid);
                                         Chat_Holder_Scroll.ScrollToVerticalOffset(700);
                                     }
                                     else
@@ -1353,7 +1358,7 @@ namespace WelneNia.Controls
 
                                     if (isLoadingOldMessages)
                                     {
-                                        Chat_Holder.Children.Insert(0, chat_Grid);
+                                        Chat_Holder.Children.Insert(insertAt++, chat_Grid);
                                         Chat_Holder_Scroll.ScrollToVerticalOffset(700);
                                     }
                                     else
@@ -1426,7 +1431,7 @@ namespace WelneNia.Controls
 
                                     if (isLoadingOldMessages)
                                     {
-                                        Chat_Holder.Children.Insert(0, chat_Grid);
+                                        Chat_Holder.Children.Insert(insertAt++, chat_Grid);
                                         Chat_Holder_Scroll.ScrollToVerticalOffset(700);
                                     }
                                     else
@@ -1491,7 +1496,7 @@ namespace WelneNia.Controls
 
                                     if (isLoadingOldMessages)
                                     {
-                                        Chat_Holder.Children.Insert(0, chat_Grid);
+                                        Chat_Holder.Children.Insert(insertAt++, chat_Grid);
                                         Chat_Holder_Scroll.ScrollToVerticalOffset(700);
                                     }
                                     else
@@ -1572,7 +1577,7 @@ namespace WelneNia.Controls
 
                                     if (isLoadingOldMessages)
                                     {
-                                        Chat_Holder.Children.Insert(0, chat_Grid);
+                                        Chat_Holder.Children.Insert(insertAt++, chat_Grid);
                                         Chat_Holder_Scroll.ScrollToVerticalOffset(700);
                                     }
                                     else
@@ -1635,6 +1640,7 @@ namespace WelneNia.Controls
             }
             else
                 No_messages.Visibility = Visibility.Visible;
+            }
         }
 
         private void pdf_Displayer_Deleteclick(object sender, EventArgs e)
