@@ -138,7 +138,7 @@ namespace WelneNia.Controls
                 {
                     // The finished file opens in this same view instead of staying in the
                     // downloads folder.
-                    HTML_Viewer.CoreWebView2.Navigate(Downloading_Path);
+                    HTML_Viewer.CoreWebView2.Navigate(new Uri(Downloading_Path).AbsoluteUri);
                 }
             }
         }
@@ -147,9 +147,9 @@ namespace WelneNia.Controls
         {
             try
             {
-                // Reusing this CoreWebView2 as the new window keeps popups inside this view, and
-                // the explicit Navigate loads the requested address here.
-                e.NewWindow = HTML_Viewer.CoreWebView2;
+                // Marking the request handled keeps popups inside this view, and the explicit
+                // Navigate loads the requested address here.
+                e.Handled = true;
                 HTML_Viewer.CoreWebView2.Navigate(e.Uri.ToString());
             }
             catch
