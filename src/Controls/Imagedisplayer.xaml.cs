@@ -35,6 +35,7 @@ namespace WelneNia.Controls
             msgInfo = msg_info;
             Main_Area.CornerRadius = Self_Message ? new CornerRadius(15, 15, 0, 15) : new CornerRadius(15, 15, 15, 0);
             Msgkey = Msg_Key;
+            userID = user_ID;
             try
             {
                 pin = pin_value;
