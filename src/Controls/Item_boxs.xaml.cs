@@ -162,7 +162,7 @@ namespace WelneNia.Controls
                 R2.Text = "";
                 E2.Text = "";
                 this.Item_Price.Text = "Purchased";
-                this.Item_Price.Foreground = new SolidColorBrush(Color.FromArgb(9, 114, 27, 1));
+                this.Item_Price.Foreground = new SolidColorBrush(Color.FromRgb(114, 27, 1));
                 this.Item_Price.FontSize = 14;
             }
 
