@@ -211,7 +211,8 @@ namespace WelneNia.Controls
                 Live_Blinker_Timer = new DispatcherTimer();
                 Live_Blinker_Timer.Interval = TimeSpan.FromSeconds(1);
                 Live_Blinker_Timer.Tick += Live_Blinker_Timer_Tick;
-                Live_Blinker_Timer.Start();
+                if (!Locked)
+                    Live_Blinker_Timer.Start();
             }
             else
             {
