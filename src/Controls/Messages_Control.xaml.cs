@@ -38,12 +38,13 @@ namespace WelneNia.Controls
         }
 
         /// <summary>
-        /// This is wired on the Border, Grid and both TextBlocks, and e.Handled is never set. A
-        /// click on a TextBlock therefore bubbles through the TextBlock, the Grid and the Border,
-        /// raising boder_click three times.
+        /// This is wired on the Border, Grid and both TextBlocks. Setting e.Handled stops a click
+        /// on a TextBlock from bubbling on to the Grid and the Border, so boder_click is raised
+        /// once.
         /// </summary>
         private void Border_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
+            e.Handled = true;
             boder_click(this, e);
         }
     }
