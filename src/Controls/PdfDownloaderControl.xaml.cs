@@ -62,9 +62,21 @@ namespace WelneNia.Controls
                 if (pdfdownload != null)
                 {
                     Offline_Pdf_Info pdf_Info = pdfdownload.Tag as Offline_Pdf_Info;
-                    // A row whose download never finished has no file yet.
+                    // A row whose download never finished has no file yet, or one still being written.
                     if (File.Exists(pdf_Info.File_Path))
-                        new pdfviewer(DecryptPdf(pdf_Info.File_Path)).ShowDialog();
+                    {
+                        byte[] pdfBytes;
+                        try
+                        {
+                            pdfBytes = DecryptPdf(pdf_Info.File_Path);
+                        }
+                        catch (IOException)
+                        {
+                            MessageBox.Show("The file is not available.");
+                            return;
+                        }
+                        new pdfviewer(pdfBytes).ShowDialog();
+                    }
                 }
             }
         }
