@@ -131,7 +131,8 @@ namespace WelneNia.Controls
         /// </summary>
         private int Get_Seconds_From_Time_String(string timeString)
         {
-            return (int)System.TimeSpan.Parse(timeString).TotalSeconds;
+            var parts = timeString.Split(':');
+            return int.Parse(parts[0]) * 3600 + int.Parse(parts[1]) * 60 + int.Parse(parts[2]);
         }
     }
 }
