@@ -304,6 +304,8 @@ namespace WelneNia.Controls
                 Live_Blinker_Timer.Interval = TimeSpan.FromSeconds(1);
                 Live_Blinker_Timer.Tick += Live_Blinker_Timer_Tick;
                 Live_Blinker_Timer.Start();
+                this.Unloaded += (sen, ev) => Live_Blinker_Timer.Stop();
+                this.Loaded += (sen, ev) => Live_Blinker_Timer.Start();
 
 
 
@@ -772,6 +774,8 @@ namespace WelneNia.Controls
                 Live_Blinker_Timer.Interval = TimeSpan.FromSeconds(1);
                 Live_Blinker_Timer.Tick += Live_Blinker_Timer_Tick;
                 Live_Blinker_Timer.Start();
+                this.Unloaded += (sen, ev) => Live_Blinker_Timer.Stop();
+                this.Loaded += (sen, ev) => Live_Blinker_Timer.Start();
             }
 
             // The grid copy of the segment line is kept in step with the list one.
@@ -790,10 +794,9 @@ namespace WelneNia.Controls
             {
                 if (data.file_type != "1" && data.file_type != "8" && data.file_type != "7" && data.file_type != "6" && data.video_type != "7")
                 {
-                    // Only "0" is special-cased, and it is still formatted, as the epoch shifted
-                    // by 5 h 30 min ("01 Jan 1970 05:30 AM"). A null or non-numeric start_date
-                    // throws here.
-                    txt_Segment_Info.Text = "Valid Till : " + (data.start_date != "0" ? DateTimeOffset.FromUnixTimeSeconds(long.Parse(data.start_date)).AddHours(5).AddMinutes(30).ToString("dd MMM yyyy hh:mm tt") : DateTimeOffset.FromUnixTimeSeconds(long.Parse("0")).AddHours(5).AddMinutes(30).ToString("dd MMM yyyy hh:mm tt"));
+                    // An empty or "0" start_date is still formatted, as the epoch shifted by 5 h
+                    // 30 min ("01 Jan 1970 05:30 AM"). A non-numeric start_date throws here.
+                    txt_Segment_Info.Text = "Valid Till : " + (!string.IsNullOrEmpty(data.start_date) && data.start_date != "0" ? DateTimeOffset.FromUnixTimeSeconds(long.Parse(data.start_date)).AddHours(5).AddMinutes(30).ToString("dd MMM yyyy hh:mm tt") : DateTimeOffset.FromUnixTimeSeconds(long.Parse("0")).AddHours(5).AddMinutes(30).ToString("dd MMM yyyy hh:mm tt"));
                 }
                 // && binds tighter than ||, so this reads as (video_type "7" and app id "427") or
                 // app id "89". For "89" it runs for every layer-3 item whatever its video_type,
@@ -1241,6 +1244,8 @@ namespace WelneNia.Controls
                 Live_Blinker_Timer.Interval = TimeSpan.FromSeconds(1);
                 Live_Blinker_Timer.Tick += Live_Blinker_Timer_Tick;
                 Live_Blinker_Timer.Start();
+                this.Unloaded += (sen, ev) => Live_Blinker_Timer.Stop();
+                this.Loaded += (sen, ev) => Live_Blinker_Timer.Start();
             }
 
             if (!string.IsNullOrWhiteSpace(segment_info))
@@ -1256,7 +1261,7 @@ namespace WelneNia.Controls
             {
                 if (data.file_type != "1" && data.file_type != "8" && data.file_type != "7" && data.file_type != "6" && data.video_type != "7")
                 {
-                    txt_Segment_Info.Text = "Valid Till : " + (data.start_date != "0" ? DateTimeOffset.FromUnixTimeSeconds(long.Parse(data.start_date)).AddHours(5).AddMinutes(30).ToString("dd MMM yyyy hh:mm tt") : DateTimeOffset.FromUnixTimeSeconds(long.Parse("0")).AddHours(5).AddMinutes(30).ToString("dd MMM yyyy hh:mm tt"));
+                    txt_Segment_Info.Text = "Valid Till : " + (!string.IsNullOrEmpty(data.start_date) && data.start_date != "0" ? DateTimeOffset.FromUnixTimeSeconds(long.Parse(data.start_date)).AddHours(5).AddMinutes(30).ToString("dd MMM yyyy hh:mm tt") : DateTimeOffset.FromUnixTimeSeconds(long.Parse("0")).AddHours(5).AddMinutes(30).ToString("dd MMM yyyy hh:mm tt"));
                 }
                 // Same precedence as the other constructor: (video_type "7" and app id "427") or
                 // app id "89". For "89" both validity dates must parse on every layer-3 item.
