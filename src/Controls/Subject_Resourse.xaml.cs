@@ -278,11 +278,16 @@ namespace WelneNia.Controls
         }
 
         /// <summary>
-        /// Loads whenever the file exists. Any failure is swallowed and the tile keeps its current
-        /// image.
+        /// Loads when the download completed and the file exists. A failed or cancelled download
+        /// removes the partial file. Any failure is swallowed and the tile keeps its current image.
         /// </summary>
         private void Client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            if (e.Error != null || e.Cancelled)
+            {
+                try { File.Delete(Photo_Saving_URL); } catch { }
+                return;
+            }
             // Waits one second after completion before reading the file.
             Delay_Executer delay = new Delay_Executer { Intervel = TimeSpan.FromSeconds(1) };
             delay.Delayed_Worker += (l, m) =>
