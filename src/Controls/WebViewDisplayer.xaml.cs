@@ -33,6 +33,7 @@ namespace WelneNia.Controls
             // Own messages get the square corner at bottom-right, others at bottom-left.
             Main_Area.CornerRadius = Self_Message ? new CornerRadius(15, 15, 0, 15) : new CornerRadius(15, 15, 15, 0);
             Msgkey = Msg_Key;
+            userID = user_ID;
             // pin_value is read as "<user id>_<flag>", e.g. "42_1". A value with no '_' throws,
             // and the exception is swallowed, so finalp and pinUserID stay null and the icon is
             // hidden.
