@@ -14,7 +14,7 @@ namespace WelneNia.Controls
     public partial class Web_Link_Viewer_Control : UserControl
     {        
         /// <summary>
-        /// Set only in the initialization-completed handler. Wait spins until then.
+        /// Set in the initialization-completed handler, or when setup fails. Wait spins until then.
         /// </summary>
         private bool WebReady = false;
 
@@ -29,7 +29,7 @@ namespace WelneNia.Controls
                 this.FstRun = false;
                 this.InitAsync();
                 // Pumps messages with WinForms DoEvents and returns only once WebReady is true. If
-                // setup throws before initialization completes, the loop does not end.
+                // setup throws before initialization completes, WebReady is still set so the loop ends.
                 this.Wait();
             }           
         }
@@ -64,7 +64,7 @@ namespace WelneNia.Controls
 			}
             catch
 			{
-
+				this.WebReady = true;
 			}
 		}
 		private string Web_Link = "";
@@ -73,7 +73,7 @@ namespace WelneNia.Controls
 		{
 			try
 			{
-				e.NewWindow = this.HTML_Viewer.CoreWebView2;
+				e.Handled = true;
 				this.HTML_Viewer.CoreWebView2.Navigate(e.Uri.ToString());
 
 			}
@@ -109,7 +109,8 @@ namespace WelneNia.Controls
         {
             // Setting WebReady releases Wait before the first navigation starts.
             this.WebReady = true;
-            this.HTML_Viewer.CoreWebView2.Navigate(this.Web_Link);
+            if (e.IsSuccess)
+                this.HTML_Viewer.CoreWebView2.Navigate(this.Web_Link);
         }
 
         private void Window_Closed(object sender, EventArgs e)
