@@ -107,6 +107,7 @@ namespace WelneNia.Controls
         public string parent_id="";
         public string subscription_code="";
         public string pdf_saving_location;
+        private bool pdf_saved;
         public string trackurl="";
         List<Get_EMI_Installment_Payments> getemi = new List<Get_EMI_Installment_Payments>();
         private Course_Purchase_History_Item emi_payment;
@@ -254,6 +255,12 @@ namespace WelneNia.Controls
 
         private void PdfDownloader_RunWorkerComplete(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MessageBox.Show("Invoice download failed. Please try again.", "Information", MessageBoxButton.OK);
+                return;
+            }
+            if (!pdf_saved) return;
             MessageBox.Show("File Saved Successfully.","Information",MessageBoxButton.OK);
         }
 
@@ -263,6 +270,7 @@ namespace WelneNia.Controls
         /// </summary>
         private void PdfDownloader_DoWork(object sender, DoWorkEventArgs e)
         {
+            pdf_saved = false;
             if (History_Data.invoice_url == "")
             {
                 MessageBox.Show("Invoice Not Found");
@@ -271,6 +279,7 @@ namespace WelneNia.Controls
             using (var client = new WebClient())
             {
                 client.DownloadFile(History_Data.invoice_url, pdf_saving_location);
+                pdf_saved = true;
             }
         }
         public bool isGridOpen;
