@@ -24,7 +24,7 @@ namespace WelneNia.Controls
         public string pdfurl;
         public Models.MessageDisplayerInfo msgInfo;
         /// <summary>
-        /// user_ID is not stored; userID keeps whatever value it already holds.
+        /// user_ID is stored in userID before the pin state is evaluated.
         /// </summary>
         public DocumentDisplayer(string user_name, string message_time, string message, bool Self_Message, String Msg_Key, String pin_value, String user_ID, Models.MessageDisplayerInfo msg_info)
         {
@@ -34,6 +34,7 @@ namespace WelneNia.Controls
             Web_Link = message;
             Messasge_Time.Text = message_time;
             msgInfo = msg_info;
+            userID = user_ID;
             // CornerRadius runs top-left, top-right, bottom-right, bottom-left. Own messages
             // square the bottom-right corner, others the bottom-left.
             if (Self_Message)
@@ -177,17 +178,22 @@ namespace WelneNia.Controls
         {
             return System.Text.RegularExpressions.Regex.Replace(text, @"[^\w \-]", "_");
         }
-        private async void PdfDownloader_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
+        private void PdfDownloader_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
             using (var client = new System.Net.WebClient())
             {
-                client.DownloadFileAsync(new Uri(PDF_Downloading_Link), pdf_saving_location);
+                client.DownloadFile(new Uri(PDF_Downloading_Link), pdf_saving_location);
                
             }
         }
 
         private void PdfDownloader_RunWorkerComplete(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MessageBox.Show("File could not be saved.", "Error", MessageBoxButton.OK);
+                return;
+            }
             MessageBox.Show("File Saved Successfully.", "Information", MessageBoxButton.OK);
         }
     }
