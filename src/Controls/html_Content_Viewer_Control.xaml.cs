@@ -76,13 +76,13 @@ namespace WelneNia.Controls
                             "<meta charset = \"UTF-8\" > " +
                             "<body oncontextmenu=\"return false;\"> " +
                             "<br />" +
-                            (String.IsNullOrWhiteSpace(HTML_DATA) && (String.IsNullOrWhiteSpace(Ceo_Message)) ? "No Details Found." : HTML_DATA) +
+                            (String.IsNullOrWhiteSpace(HTML_DATA) && (String.IsNullOrWhiteSpace(Ceo_Message)) ? "No Details Found." : (HTML_DATA ?? "").Replace("{", "{{").Replace("}", "}}")) +
 
                             "<p style=\"margin-left:0cm; margin-right:0cm\">&nbsp;</p>" +
                             "<p style=\"margin-left:0cm; margin-right:0cm\">&nbsp;</p>" +
                             "<p style=\"margin-left:0cm; margin-right:0cm\"><span style=\"font-size:16px; font-weight: bold;\"><span style=\"font-family:Arial\">{0}</span></span></p>"
                             + "<p style=\"margin-left:0cm; margin-right:0cm\"><span style=\"font-size:16px\"><span style=\"font-family:Arial\">" +
-                            Ceo_Message.Replace("<p>", "").Replace("</p>", "") +
+                            Ceo_Message.Replace("<p>", "").Replace("</p>", "").Replace("{", "{{").Replace("}", "}}") +
                             "</span></span></p>" +
                             "</body></html>";
 
@@ -97,8 +97,12 @@ namespace WelneNia.Controls
             {
                 FstRun = false;
                 InitAsync();
-                // Loaded returns only after the completion handler sets WebReady.
+                // Loaded returns only after WebReady is set, by the completion handler or on a failed start.
                 Wait();
+            }
+            else if (WebReady && HTML_Viewer.CoreWebView2 != null)
+            {
+                HTML_Viewer.CoreWebView2.Navigate(Local_html_URL);
             }
         }
 
@@ -127,7 +131,7 @@ namespace WelneNia.Controls
             }
             catch
             {
-
+                WebReady = true;
             }
         }
 
@@ -135,7 +139,7 @@ namespace WelneNia.Controls
         {
             try
             {
-                e.NewWindow = HTML_Viewer.CoreWebView2;
+                e.Handled = true;
                 HTML_Viewer.CoreWebView2.Navigate(e.Uri.ToString());
             }
             catch
@@ -147,6 +151,7 @@ namespace WelneNia.Controls
         private void HTML_Viewer_CoreWebView2InitializationCompleted(object sender, Microsoft.Web.WebView2.Core.CoreWebView2InitializationCompletedEventArgs e)
         {
             WebReady = true;
+            if (!e.IsSuccess) return;
             HTML_Viewer.CoreWebView2.Navigate(Local_html_URL);
             // The buttons appear only after the browser is ready, so their handlers always find a
             // CoreWebView2.
@@ -171,7 +176,6 @@ namespace WelneNia.Controls
             try
             {
                 HTML_Viewer.CoreWebView2.Navigate(@"about:blank");
-                HTML_Viewer.Dispose();
             }
             catch
             {
