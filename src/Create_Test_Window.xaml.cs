@@ -95,6 +95,9 @@ namespace WelneNia {
             catch {
 
             }
+            finally {
+                WebReady = true;
+            }
         }
 
         private void CoreWebView2_WindowCloseRequested(object sender, object e) {
@@ -103,7 +106,7 @@ namespace WelneNia {
 
         private void CoreWebView2_NewWindowRequested(object sender, CoreWebView2NewWindowRequestedEventArgs e) {
             try {
-                e.NewWindow = HTML_Viewer.CoreWebView2;
+                e.Handled = true;
                 HTML_Viewer.CoreWebView2.Navigate(e.Uri.ToString());
                 if (e.Uri.ToString().Contains("/result?")) Refresh_Needed = true;
             }
@@ -134,11 +137,12 @@ namespace WelneNia {
 
         private void HTML_Viewer_CoreWebView2InitializationCompleted(object sender, CoreWebView2InitializationCompletedEventArgs e) {
             WebReady = true;
-            HTML_Viewer.CoreWebView2.Navigate(Web_Link);
+            if (e.IsSuccess)
+                HTML_Viewer.CoreWebView2.Navigate(Web_Link);
         }
 
         private void Window_Closed(object sender, EventArgs e) {
-            HTML_Viewer.CoreWebView2.Navigate("about:blank");
+            HTML_Viewer.CoreWebView2?.Navigate("about:blank");
             HTML_Viewer.Dispose();
         }
 
