@@ -346,8 +346,13 @@ namespace WelneNia
                 Selected_Tile = book_Displayer.Loaded_With_Tile;
                 Is_Loading_More_Data = true;
                 // The number after the first '#' in revert_api is the layer to skip. For example,
-                // "abc#2" gives 2. This parse is not wrapped in a try here.
-                int skip_layer = int.Parse(Selected_Tile.revert_api.Split("#")[1]);
+                // "abc#2" gives 2. If revert_api is null or has no '#', skip_layer stays 0.
+                int skip_layer = 0;
+                try
+                {
+                    skip_layer = int.Parse(Selected_Tile.revert_api.Split("#")[1]);
+                }
+                catch { }
                 Hit_API_And_Change_Layer(skip_layer);
             }
         }
