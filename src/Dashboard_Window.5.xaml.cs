@@ -35,7 +35,7 @@ namespace WelneNia
             var text = App.chat_message_PDF_URL;
             PDF_Downloading_Link = HttpUtility.UrlDecode(text);
 
-            if (string.IsNullOrWhiteSpace(PDF_Downloading_Link))
+            if (string.IsNullOrWhiteSpace(PDF_Downloading_Link) || !Uri.TryCreate(PDF_Downloading_Link, UriKind.Absolute, out Uri pdfUri))
             {
                 MessageBox.Show("No PDF Data found.", "Information", MessageBoxButton.OK);
                 return;
@@ -49,9 +49,8 @@ namespace WelneNia
                 Client.DownloadProgressChanged += Client_DownloadProgressChanged;
                 Client.DownloadFileCompleted += Client_DownloadFileCompleted;
                 // DownloadFileAsync returns at once, and progress and completion arrive through
-                // the two handlers. new Uri throws UriFormatException if the decoded link is not
-                // an absolute URI.
-                Client.DownloadFileAsync(new Uri(PDF_Downloading_Link), Temp_PDF_File_Path);
+                // the two handlers. The decoded link was already parsed as an absolute URI above.
+                Client.DownloadFileAsync(pdfUri, Temp_PDF_File_Path);
             }
         }
 
@@ -830,6 +829,11 @@ namespace WelneNia
 
         private void PdfDownloader_RunWorkerComplete(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MessageBox.Show("Unable to download the file. Please try again.", "Information", MessageBoxButton.OK);
+                return;
+            }
             MessageBox.Show("File Saved Successfully.", "Information", MessageBoxButton.OK);
         }
 
