@@ -163,6 +163,7 @@ namespace WelneNia
                         }
                         Course_Master_Data = null;
                         Course_FAQ_List = null;
+                        Course_Overview_Data = null;
                         Folder_Data_List = null;
                     }
                     catch
@@ -223,6 +224,11 @@ namespace WelneNia
             {
                 var CurrentData = this.Current_Selected_Stream;
                 PDF_Downloader_And_Displayer.Close();
+                if (e.Cancelled || e.Error != null)
+                {
+                    try { File.Delete(Temp_PDF_File_Path); } catch { }
+                    return;
+                }
                 // The download is read as text before branching, because non-PDF links are shown
                 // as HTML notes.
                 string html = File.ReadAllText(Temp_PDF_File_Path);
@@ -625,7 +631,7 @@ namespace WelneNia
                 {
                     // Re-clicking the selected combo tile only shows the search bar again and
                     // clears its text, without reloading.
-                    if (this.Selected_Tile.type.ToLower().Contains("course_combo"))
+                    if (this.Selected_Tile != null && this.Selected_Tile.type.ToLower().Contains("course_combo"))
                     {
                         Shop_ComboCourse_Search.Visibility = Visibility.Visible;
                     }
