@@ -798,7 +798,8 @@ namespace WelneNia
                 WelneNia.Properties.Settings.Default.CST_ID = "";
                 WelneNia.Properties.Settings.Default.USER_ID = "";
                 WelneNia.Properties.Settings.Default.Save();
-                Login_Screen.Back_From_Dashboard = true;
+                if (Login_Screen != null)
+                    Login_Screen.Back_From_Dashboard = true;
                 Login_Screen?.Show();
                 this.Close();
                 // With no placeholders this is the plain interpolated text; for example,
