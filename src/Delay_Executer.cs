@@ -30,6 +30,7 @@ namespace WelneNia
         {
             // Interval is copied at Start, so later Intervel changes don't affect a running timer.
             this.Delaying_Timer.Interval = this.Intervel;
+            this.Delaying_Timer.Tick -= new EventHandler(Delaying_Timer_Tick);
             this.Delaying_Timer.Tick += new EventHandler(Delaying_Timer_Tick);
             this.Delaying_Timer.Start();
         }
