@@ -98,6 +98,11 @@ namespace WelneNia
 
         private void PdfDownloader_RunWorkerComplete(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message, "Error", MessageBoxButton.OK);
+                return;
+            }
             MessageBox.Show("File Saved Successfully.", "Information", MessageBoxButton.OK);
         }
 
