@@ -75,7 +75,7 @@ namespace WelneNia
 
         /// <summary>
         /// Pumps messages so the async setup and its completion event can run on this thread. It
-        /// returns only after InitializationCompleted sets WebReady.
+        /// returns only after WebReady is set, by InitializationCompleted or when setup fails.
         /// </summary>
         private void Wait()
         {
@@ -107,6 +107,7 @@ namespace WelneNia
             }
             catch (Exception)
             {
+                WebReady = true;
             }
         }
 
@@ -116,7 +117,7 @@ namespace WelneNia
             try
             {
                 // Popups are redirected into this same view instead of opening new windows.
-                e.NewWindow = HTML_Viewer.CoreWebView2;
+                e.Handled = true;
                 HTML_Viewer.CoreWebView2.Navigate(e.Uri.ToString());
             }
             catch { }
@@ -130,13 +131,14 @@ namespace WelneNia
         private void HTML_Viewer_CoreWebView2InitializationCompleted(object sender, CoreWebView2InitializationCompletedEventArgs e)
         {
             WebReady = true;
-            HTML_Viewer.CoreWebView2.Navigate(Local_html_URL);
+            if (e.IsSuccess)
+                HTML_Viewer.CoreWebView2.Navigate(Local_html_URL);
         }
 
         private void Window_Closed(object sender, EventArgs e)
         {
             // Navigating away first unloads the page before the control is disposed.
-            HTML_Viewer.CoreWebView2.Navigate("about:blank");
+            HTML_Viewer.CoreWebView2?.Navigate("about:blank");
             HTML_Viewer.Dispose();
         }
 
