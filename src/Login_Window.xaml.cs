@@ -921,6 +921,10 @@ namespace WelneNia
             {
                 Is_Registration = true;
             }
+            else
+            {
+                Is_Registration = false;
+            }
             var result = API_Manager.Send_OTP(mobile, Resend_Clicked, Is_Registration);
             e.Result = result;
         }
@@ -1414,6 +1418,10 @@ namespace WelneNia
             {
                 Is_Registration = true;
             }
+            else
+            {
+                Is_Registration = false;
+            }
             var result = API_Manager.Verrify_OTP(mobile, OTP, Resend_Clicked, Is_Registration);
             e.Result = result;
         }
@@ -1893,7 +1901,11 @@ namespace WelneNia
             var userName = signup_Name;
             var mobile = signup_Mobile;
             var Email = signup_Email;
-            var pass = Signup_Password_1.Password;
+            var pass = "";
+            Dispatcher.Invoke(() =>
+            {
+                pass = Signup_Password_1.Password;
+            });
             // With country selection on, the selected c_code and the typed city are sent.
             // Otherwise the code is fixed at "91" and the city is the picked combo box item.
             if (App.Country_Check == "1")
