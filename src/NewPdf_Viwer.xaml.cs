@@ -45,6 +45,7 @@ namespace WelneNia
 
             this.Title.Text = Title;
             Name = App.User_Name;
+            watermark = Name;
         }
 
         bool FstRun = true;
@@ -167,6 +168,7 @@ namespace WelneNia
             }
             catch (Exception)
             {
+                WebReady = true;
             }
         }
 
@@ -206,7 +208,7 @@ namespace WelneNia
             try
             {
                 // Requests for a new window open in this same view instead of a separate window.
-                e.NewWindow = HTML_Viewer.CoreWebView2; // required
+                e.Handled = true; // required
                 HTML_Viewer.CoreWebView2.Navigate(e.Uri.ToString());
             }
             catch
@@ -279,7 +281,8 @@ namespace WelneNia
             string htmlString = File.ReadAllText(htmlFilePath).Replace("YOUR_PDF_URL_HERE", pdfUrl);
 
             // Set the HTML string as the navigation source
-            HTML_Viewer.CoreWebView2.NavigateToString(htmlString);
+            if (e.IsSuccess)
+                HTML_Viewer.CoreWebView2.NavigateToString(htmlString);
         }
 
         private void Window_Closed(object sender, EventArgs e)
@@ -363,6 +366,11 @@ namespace WelneNia
         private void PdfDownloader_RunWorkerComplete(object sender, RunWorkerCompletedEventArgs e)
         {
             // Inside namespace WelneNia, this resolves to the themed WelneNia.MessageBox.
+            if (e.Error != null)
+            {
+                MessageBox.Show("File could not be saved.", "Error");
+                return;
+            }
             MessageBox.Show("File Saved Successfully.", "Information");
         }
 
