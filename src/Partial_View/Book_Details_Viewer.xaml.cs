@@ -1062,10 +1062,6 @@ namespace WelneNia.Partial_View
             if (Course_Details.course_detail.skip_payment == "1")
             {
                 btn_add_to_library.Visibility = Visibility.Collapsed;
-                // With skip_payment "1", the buy button is collapsed and the displayed amount is
-                // course_sp + tax, for example 500 + 90 = 590.
-                double price = double.Parse(Course_Details.course_detail.course_sp) + double.Parse(Course_Details.course_detail.tax);
-                Item_Price.Text = price > 0 ? currency + price.ToString() : "";
             }
             Company_name.Text = "By " + App.clientdetails.Companyname;
             // Photo_Saving_URL must be assigned before Item_Image_URL is set further down, because
@@ -1117,6 +1113,14 @@ namespace WelneNia.Partial_View
                 this.Price = double.Parse(Course_Details.course_detail.mrp);
 
                 Gst_name.Text = " ";
+            }
+            if (Course_Details.course_detail.skip_payment == "1")
+            {
+                // With skip_payment "1", the buy button is collapsed and the displayed amount is
+                // course_sp + tax, for example 500 + 90 = 590. It is set after Price, whose setter
+                // would overwrite it.
+                double price = double.Parse(Course_Details.course_detail.course_sp) + double.Parse(Course_Details.course_detail.tax);
+                Item_Price.Text = price > 0 ? currency + price.ToString() : "";
             }
             this.Item_Image_URL = Course_Details.course_detail.desc_header_image;
             this.Book_Id = Course_Details.course_detail.id;
