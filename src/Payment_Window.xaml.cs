@@ -104,7 +104,11 @@ namespace WelneNia
                 }
                 catch{ }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                WebReady = true;
+                MessageBox.Show(ex.Message);
+            }
         }
         #endregion
 
@@ -166,14 +170,16 @@ namespace WelneNia
         private void HTML_Viewer_CoreWebView2InitializationCompleted(object sender, CoreWebView2InitializationCompletedEventArgs e)
         {
             WebReady = true;
-            HTML_Viewer.CoreWebView2.Navigate(Web_Link);
+            if (e.IsSuccess)
+                HTML_Viewer.CoreWebView2.Navigate(Web_Link);
         }
         #endregion
 
         #region Window_Closed
         private void Window_Closed(object sender, EventArgs e)
         {
-            HTML_Viewer.CoreWebView2.Navigate("about:blank");
+            WebReady = true;
+            HTML_Viewer.CoreWebView2?.Navigate("about:blank");
             HTML_Viewer.Dispose();
 
         }
