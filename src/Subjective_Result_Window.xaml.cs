@@ -95,6 +95,7 @@ namespace WelneNia
                     Subjective_testname.Content = "Rank";
                     // Clearing first stops repeated clicks from stacking duplicate rows.
                     Rank_Stackpanel1.Children.Clear();
+                    count = 0;
                     foreach (var item in subjective_Test_Model.top_rankers)
                     {
                         count++;
