@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Globalization;
 using WelneNia.Models;
 
 namespace WelneNia
@@ -84,9 +85,9 @@ namespace WelneNia
             {
                     if (result_date != "0")
                     {
-                        // The cut-off string is parsed with the current culture and the machine's
+                        // The cut-off string is parsed with the invariant culture and the machine's
                         // local offset.
-                        if(Resultant_Date > DateTimeOffset.Parse("22 Dec, 2021 00:00:00 AM") )
+                        if(Resultant_Date > DateTimeOffset.Parse("22 Dec, 2021 00:00:00 AM", CultureInfo.InvariantCulture) )
                             Show_Result.Visibility = Visibility.Visible;
                     }
                     else
