@@ -272,6 +272,8 @@ namespace WelneNia
 
         private void Window_Closed(object sender, EventArgs e)
         {
+            timer.Stop();
+            timer.Dispose();
             Watermarkclose?.Invoke(this,EventArgs.Empty);            
         }
 
