@@ -66,6 +66,7 @@ namespace WelneNia
                                                        "https://" + Web_Link : Web_Link;
             this.Title.Text = Title;
             Name = App.User_Name;
+            watermark = Name;
             id = App.User_ID;
             // The app id check or the disable flag hides the save button even when Show_Save_Btn
             // is true.
@@ -100,6 +101,7 @@ namespace WelneNia
                                                        "https://" + Web_Link : Web_Link;
             this.Title.Text = Title;
             Name = App.User_Name;
+            watermark = Name;
             id = App.User_ID;
             this.data = data;
             Course_Details = course_Details;
@@ -136,6 +138,7 @@ namespace WelneNia
                                                        "https://" + Web_Link : Web_Link;
             this.Title.Text = Title;
             Name = App.User_Name;
+            watermark = Name;
             id = App.User_ID;
             this.datafolderpdf = data;
             Course_Details = course_Details;
@@ -208,7 +211,7 @@ namespace WelneNia
             }
         }
         /// <summary>
-        /// Pumps the message loop until CoreWebView2InitializationCompleted sets WebReady, so the
+        /// Pumps the message loop until CoreWebView2InitializationCompleted (or a failed setup) sets WebReady, so the
         /// async initialization can still run while the Activated handler stays blocked.
         /// </summary>
         void Wait()
@@ -250,6 +253,7 @@ namespace WelneNia
             }
             catch
             {
+                WebReady = true;
             }
         }
 
@@ -283,18 +287,18 @@ namespace WelneNia
             {
                 if (downloadOperation.State == CoreWebView2DownloadState.Completed)
                 {
-                    HTML_Viewer.CoreWebView2.Navigate(Downloading_Path);
+                    HTML_Viewer.CoreWebView2.Navigate(new Uri(Downloading_Path).AbsoluteUri);
                 }
             }
         }
         /// <summary>
-        /// Pointing the new window at this same CoreWebView2 keeps pop-ups in this window.
+        /// Handling the request and navigating this same CoreWebView2 keeps pop-ups in this window.
         /// </summary>
         private void CoreWebView2_NewWindowRequested(object sender, CoreWebView2NewWindowRequestedEventArgs e)
         {
             try
             {
-                e.NewWindow = HTML_Viewer.CoreWebView2;
+                e.Handled = true;
                 HTML_Viewer.CoreWebView2.Navigate(e.Uri.ToString());
             }
             catch { }
@@ -351,7 +355,8 @@ namespace WelneNia
 
             // Releases the loop in Wait(). Navigation starts only here, once CoreWebView2 exists.
             WebReady = true;
-            HTML_Viewer.CoreWebView2.Navigate(Web_Link);
+            if (e.IsSuccess)
+                HTML_Viewer.CoreWebView2.Navigate(Web_Link);
         }
 
         private void Window_Closed(object sender, EventArgs e)
@@ -503,7 +508,10 @@ namespace WelneNia
         }
         private void PdfDownloader_RunWorkerComplete(object sender, RunWorkerCompletedEventArgs e)
         {
-            MessageBox.Show("File Saved Successfully.","Information",MessageBoxButton.OK);
+            if (e.Error != null)
+                MessageBox.Show("File could not be saved.", "Information", MessageBoxButton.OK);
+            else
+                MessageBox.Show("File Saved Successfully.","Information",MessageBoxButton.OK);
         }
         private void PdfDownloader_DoWork(object sender, DoWorkEventArgs e)
         {
