@@ -118,7 +118,7 @@ namespace WelneNia
             }
             await Task.Run(async () =>
             {
-                while (true)
+                while (!Volatile.Read(ref isClosing))
                 {
                     var stats = networkInterface.GetIPv4Statistics();
                     long newBytesSent = stats.BytesSent;
@@ -316,14 +316,13 @@ namespace WelneNia
             }
             catch
             {
-                if (isClosing)
-                {
-                    return;
-                }
-
                 isClosing = true;
 
-                Application.Current.Dispatcher.Invoke(() =>{ base.Close(); });
+                try
+                {
+                    Application.Current.Dispatcher.Invoke(() =>{ base.Close(); });
+                }
+                catch { }
             }
         }
 
