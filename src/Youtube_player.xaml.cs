@@ -49,6 +49,8 @@ namespace WelneNia
         private List<Youtube_Video_Quality_And_Link> Video_Playlist = new List<Youtube_Video_Quality_And_Link>();
         private bool _isBackwarding = false;
         private bool _isForwarding = false;
+        private bool mediaFailedReloading = false;
+        private volatile bool speedMonitorStopped = false;
 
         private DispatcherTimer dispatcherTimer = new DispatcherTimer();
 
@@ -123,6 +125,7 @@ namespace WelneNia
             {
                 YouTube_Player.MediaFailed += YouTube_Player_MediaFailed;
                 YouTube_Player.MediaEnded += YouTube_Player_MediaEnded;
+                YouTube_Player.MediaOpened += (s, a) => mediaFailedReloading = false;
                 Load_Youtube_video(youtubeUrl);
             }
             catch (Exception ex)
@@ -140,8 +143,15 @@ namespace WelneNia
         {
             YouTube_Player.Stop();
             YouTube_Player.Source = null;
-            // Each failure stops the player, clears the source and reloads the same url from the
-            // start of the load logic.
+            // A failure stops the player, clears the source and reloads the same url from the
+            // start of the load logic. A second failure before the media opens closes the window.
+            if (mediaFailedReloading)
+            {
+                MessageBox.Show("Video is not available ,please contact with institute helpline number.\n\n" + e.ErrorException?.Message);
+                base.Close();
+                return;
+            }
+            mediaFailedReloading = true;
             Load_Youtube_video(youtubeUrl);
         }
 
@@ -153,13 +163,13 @@ namespace WelneNia
                 return;
             }
 
-            // Runs forever on a thread-pool thread. It samples the interface counters once a
+            // Runs on a thread-pool thread until the window closes. It samples the interface counters once a
             // second, and the difference from the last sample is the bytes received in that
             // second.
             await Task.Run(() =>
 
             {
-                while (true)
+                while (!speedMonitorStopped)
                 {
                     var stats = networkInterface.GetIPv4Statistics();
                     var newSent = stats.BytesSent;
@@ -408,6 +418,7 @@ namespace WelneNia
             YouTube_Player.Source = null;
             Watermark_Relocate_Timer.Stop();
             Video_Player_Time_Setter.Stop();
+            speedMonitorStopped = true;
             base.Close();
         }
 
