@@ -61,6 +61,11 @@ namespace WelneNia
         /// </summary>
         private void Client_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
+            if (e.Error != null || e.Cancelled)
+            {
+                try { File.Delete(Photo_Saving_URL); } catch { }
+                return;
+            }
             WelneNia.Delay_Executer Delayed_Executer = new WelneNia.Delay_Executer()
             {
                 Intervel = TimeSpan.FromSeconds(1)

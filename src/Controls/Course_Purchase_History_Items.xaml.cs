@@ -56,6 +56,11 @@ namespace WelneNia.Controls
 
         private void Client_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
+            if (e.Error != null || e.Cancelled)
+            {
+                try { System.IO.File.Delete(Photo_Saving_URL); } catch { }
+                return;
+            }
             // The cached file is loaded one Delay_Executer interval (one second) after the
             // download completes.
             Delay_Executer delayer = new Delay_Executer() { Intervel = TimeSpan.FromSeconds(1) };

@@ -108,6 +108,11 @@ namespace WelneNia.Controls
         /// </summary>
         private void Client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            if (e.Error != null || e.Cancelled)
+            {
+                try { File.Delete(Photo_Saving_URL); } catch { }
+                return;
+            }
             Delay_Executer Exe = new Delay_Executer() { Intervel = TimeSpan.FromSeconds(1) };
             Exe.Delayed_Worker += (l, m) =>
             {

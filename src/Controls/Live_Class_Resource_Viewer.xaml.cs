@@ -95,6 +95,11 @@ namespace WelneNia.Controls
 
 		private void Client_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
 		{
+			if (e.Error != null || e.Cancelled)
+			{
+				try { File.Delete(Photo_Saving_URL); } catch { }
+				return;
+			}
 			// Dispatcher.Invoke makes sure the image controls are set on the UI thread.
 			Dispatcher.Invoke(new Action(() =>
 			{

@@ -65,6 +65,11 @@ namespace WelneNia.Controls
         private string Photo_Saving_URL = "";
         private void Client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            if (e.Error != null || e.Cancelled)
+            {
+                try { File.Delete(Photo_Saving_URL); } catch { }
+                return;
+            }
             // This loads the saved file one second after the download ends, through the Dispatcher
             // so Item_Image is touched on the UI thread whatever thread Delayed_Worker uses.
             var Item_Image_Loader = new Delay_Executer { Intervel = TimeSpan.FromSeconds(1) };

@@ -82,6 +82,11 @@ namespace WelneNia.Controls
         /// </summary>
         private void Client_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
+            if (e.Error != null || e.Cancelled)
+            {
+                try { System.IO.File.Delete(Photo_Saving_URL); } catch { }
+                return;
+            }
             Delay_Executer DE = new Delay_Executer();
             DE.Intervel = TimeSpan.FromSeconds(1);
             DE.Delayed_Worker += delegate (object Delayer_Sender, EventArgs Delayer_e) {

@@ -216,6 +216,11 @@ namespace WelneNia.Controls
         /// </summary>
         private void Client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            if (e.Error != null || e.Cancelled)
+            {
+                try { System.IO.File.Delete(Photo_Saving_URL); } catch { }
+                return;
+            }
 
             Delay_Executer Reversing_Delay = new Delay_Executer
             {

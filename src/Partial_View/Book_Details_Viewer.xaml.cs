@@ -1142,6 +1142,11 @@ namespace WelneNia.Partial_View
 
         private void Client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            if (e.Error != null || e.Cancelled)
+            {
+                try { File.Delete(Photo_Saving_URL); } catch { }
+                return;
+            }
             Delay_Executer executer = new Delay_Executer();
             executer.Intervel = TimeSpan.FromSeconds(1);
             executer.Delayed_Worker += (object s, EventArgs ea) =>
