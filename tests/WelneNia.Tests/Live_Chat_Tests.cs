@@ -7,7 +7,7 @@ using static WelneNia.Models.websocket_Poll_Model;
 namespace WelneNia.Tests
 {
     /// <summary>
-    /// The live-class chat's messages as its receivers read them (Chat_Control.2 reads the MQTT
+    /// The live-class chat's messages as its receivers read them (Chat_Control.Sending.cs reads the MQTT
     /// payloads; the poll service reads the managePoll and manageDoubt bodies), and the poll cache
     /// in LocalDatabase as Chat_Control fills and reads it.
     /// </summary>
