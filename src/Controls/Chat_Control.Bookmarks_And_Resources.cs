@@ -319,12 +319,12 @@ namespace WelneNia.Controls
 
         private void LiveMessageSettingTimer_Tick(object sender, EventArgs e)
         {
-            // Each tick only advances LiveTimerTom until it reaches LiveTimerJerry. The messages
-            // are built on the first tick where LiveTimerJerry is no longer greater, and then the
+            // Each tick only advances LiveTimerTicks until it reaches LiveTimerArrivals. The messages
+            // are built on the first tick where LiveTimerArrivals is no longer greater, and then the
             // timer stops itself.
-            if (LiveTimerJerry > LiveTimerTom)
+            if (LiveTimerArrivals > LiveTimerTicks)
             {
-                LiveTimerTom++;
+                LiveTimerTicks++;
             }
             else
             {

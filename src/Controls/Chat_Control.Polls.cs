@@ -735,10 +735,10 @@ namespace WelneNia.Controls
                 addOrUpdateList(MessageInfo);
                 lock (Live_LOCK)
                 {
-                    // Jerry advances only while it is fewer than two ahead of Tom, so a burst of
-                    // messages never pushes it past two ahead. Example: Tom 5 and Jerry 6 gives
-                    // Jerry 7; Tom 5 and Jerry 7 leaves Jerry at 7.
-                    LiveTimerJerry += LiveTimerJerry - LiveTimerTom < 2 ? 1 : 0;
+                    // Arrivals advances only while it is fewer than two ahead of Ticks, so a burst of
+                    // messages never pushes it past two ahead. Example: Ticks 5 and Arrivals 6 gives
+                    // Arrivals 7; Ticks 5 and Arrivals 7 leaves Arrivals at 7.
+                    LiveTimerArrivals += LiveTimerArrivals - LiveTimerTicks < 2 ? 1 : 0;
                     LiveMessageSettingTimer.Start();
                 }
                 Increase_Chat_Unread_Count();

@@ -331,10 +331,10 @@ namespace WelneNia.Controls
                     // arrive from several subscription callbacks.
                     lock (Live_LOCK)
                     {
-                        // LiveTimerJerry only grows while it is less than 2 ahead of LiveTimerTom.
-                        // With Tom at 5, Jerry goes 5 → 6 → 7 and then stays at 7, however many
+                        // LiveTimerArrivals only grows while it is less than 2 ahead of LiveTimerTicks.
+                        // With Ticks at 5, Arrivals goes 5 → 6 → 7 and then stays at 7, however many
                         // messages arrive.
-                        LiveTimerJerry += (LiveTimerJerry - LiveTimerTom) < 2 ? 1 : 0;
+                        LiveTimerArrivals += (LiveTimerArrivals - LiveTimerTicks) < 2 ? 1 : 0;
                         LiveMessageSettingTimer.Start();
                     }
                     Increase_Chat_Unread_Count();
@@ -358,7 +358,7 @@ namespace WelneNia.Controls
                     Message_List.Add(messagedata);
                     lock (Live_LOCK)
                     {
-                        LiveTimerJerry += (LiveTimerJerry - LiveTimerTom) < 2 ? 1 : 0;
+                        LiveTimerArrivals += (LiveTimerArrivals - LiveTimerTicks) < 2 ? 1 : 0;
                         LiveMessageSettingTimer.Start();
                     }
                     Increase_Chat_Unread_Count();
@@ -382,7 +382,7 @@ namespace WelneNia.Controls
                     Message_List.Add(messagedata);
                     lock (Live_LOCK)
                     {
-                        LiveTimerJerry += (LiveTimerJerry - LiveTimerTom) < 2 ? 1 : 0;
+                        LiveTimerArrivals += (LiveTimerArrivals - LiveTimerTicks) < 2 ? 1 : 0;
                         LiveMessageSettingTimer.Start();
                     }
                     Increase_Chat_Unread_Count();
@@ -406,7 +406,7 @@ namespace WelneNia.Controls
                     Message_List.Add(messagedata);
                     lock (Live_LOCK)
                     {
-                        LiveTimerJerry += (LiveTimerJerry - LiveTimerTom) < 2 ? 1 : 0;
+                        LiveTimerArrivals += (LiveTimerArrivals - LiveTimerTicks) < 2 ? 1 : 0;
                         LiveMessageSettingTimer.Start();
                     }
                     Increase_Chat_Unread_Count();
@@ -430,7 +430,7 @@ namespace WelneNia.Controls
                     Message_List.Add(messagedata);
                     lock (Live_LOCK)
                     {
-                        LiveTimerJerry += (LiveTimerJerry - LiveTimerTom) < 2 ? 1 : 0;
+                        LiveTimerArrivals += (LiveTimerArrivals - LiveTimerTicks) < 2 ? 1 : 0;
                         LiveMessageSettingTimer.Start();
                     }
                     Increase_Chat_Unread_Count();

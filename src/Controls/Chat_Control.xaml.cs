@@ -105,7 +105,7 @@ namespace WelneNia.Controls
         string Course_Id = "";
         string Mobile = "";
         private Models.Bottom bottom;
-        int LiveTimerTom, LiveTimerJerry;
+        int LiveTimerTicks, LiveTimerArrivals;
         int PollTimerTom, PollTimerJerry;
         List<Poll_Data> Poll_List = new List<Poll_Data>();
         List<Poll_Pdf> PDF_List = new List<Poll_Pdf>();

@@ -62,10 +62,10 @@ namespace WelneNia.Controls
         public string Mobile;
 
         /// <summary>
-        /// Render throttle counters. Only LiveTimerJerry changes in this class, capped at two above
-        /// LiveTimerTom.
+        /// Render throttle counters. Only LiveTimerArrivals changes in this class, capped at two above
+        /// LiveTimerTicks.
         /// </summary>
-        int LiveTimerTom = 0, LiveTimerJerry = 0;
+        int LiveTimerTicks = 0, LiveTimerArrivals = 0;
 
         int PollTimerTom = 0, PollTimerJerry = 0;
 
@@ -344,7 +344,7 @@ namespace WelneNia.Controls
 
                     lock (Live_LOCK)
                     {
-                        LiveTimerJerry += LiveTimerJerry - LiveTimerTom < 2 ? 1 : 0;
+                        LiveTimerArrivals += LiveTimerArrivals - LiveTimerTicks < 2 ? 1 : 0;
 
                         LiveMessageSettingTimer.Start();
                     }
@@ -382,7 +382,7 @@ namespace WelneNia.Controls
 
                     lock (Live_LOCK)
                     {
-                        LiveTimerJerry += LiveTimerJerry - LiveTimerTom < 2 ? 1 : 0;
+                        LiveTimerArrivals += LiveTimerArrivals - LiveTimerTicks < 2 ? 1 : 0;
 
                         LiveMessageSettingTimer.Start();
                     }
@@ -452,7 +452,7 @@ namespace WelneNia.Controls
 
                     lock (Live_LOCK)
                     {
-                        LiveTimerJerry += LiveTimerJerry - LiveTimerTom < 2 ? 1 : 0;
+                        LiveTimerArrivals += LiveTimerArrivals - LiveTimerTicks < 2 ? 1 : 0;
 
                         LiveMessageSettingTimer.Start();
                     }
@@ -490,7 +490,7 @@ namespace WelneNia.Controls
 
                     lock (Live_LOCK)
                     {
-                        LiveTimerJerry += LiveTimerJerry - LiveTimerTom < 2 ? 1 : 0;
+                        LiveTimerArrivals += LiveTimerArrivals - LiveTimerTicks < 2 ? 1 : 0;
 
                         LiveMessageSettingTimer.Start();
                         Increase_Chat_Unread_Count();
@@ -527,7 +527,7 @@ namespace WelneNia.Controls
 
                     lock (Live_LOCK)
                     {
-                        LiveTimerJerry += LiveTimerJerry - LiveTimerTom < 2 ? 1 : 0;
+                        LiveTimerArrivals += LiveTimerArrivals - LiveTimerTicks < 2 ? 1 : 0;
 
                         LiveMessageSettingTimer.Start();
                         Increase_Chat_Unread_Count();
@@ -1025,10 +1025,10 @@ namespace WelneNia.Controls
 
             lock (Live_LOCK)
             {
-                // Jerry goes up by one only while it is fewer than two ahead of Tom, so it stops
-                // at Tom + 2. With Tom at 0, a burst of five messages leaves Jerry at 1, 2, 2, 2,
+                // Arrivals goes up by one only while it is fewer than two ahead of Ticks, so it stops
+                // at Ticks + 2. With Ticks at 0, a burst of five messages leaves Arrivals at 1, 2, 2, 2,
                 // 2.
-                LiveTimerJerry += LiveTimerJerry - LiveTimerTom < 2 ? 1 : 0;
+                LiveTimerArrivals += LiveTimerArrivals - LiveTimerTicks < 2 ? 1 : 0;
                 // Rendering is batched: each incoming message only updates Message_List and starts
                 // the 0.1 s timer. The tick then sorts and draws everything queued since the last
                 // tick in one pass on the UI thread.
