@@ -73,8 +73,8 @@ io.on("connection", socket => {
     });
   });
 
-  // {roomId, userId}: the room's last page, oldest first; {roomId, chatId}: the page before that message, newest first
-  // (the client inserts each message of it at the top). An array of Root.
+  // {roomId, userId}: the room's last page; {roomId, chatId}: the page before that message. Both oldest first,
+  // as an array of Root.
   socket.on("fetchMessageHistory", arg => {
     const request = read(arg);
     const room = room_of(request.roomId);
@@ -85,7 +85,7 @@ io.on("connection", socket => {
       if (end < 0) end = 0;
     }
     const page = room.messages.slice(Math.max(0, end - PAGE_SIZE), end);
-    socket.emit("fetchMessageHistory", older ? page.reverse() : page);
+    socket.emit("fetchMessageHistory", page);
   });
 
   // {roomId, message}: the message is kept with every field sent, a new id and unpinned, and goes to the whole room.
