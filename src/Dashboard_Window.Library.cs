@@ -473,7 +473,9 @@ namespace WelneNia
             }
             else if (Course_DataFilter.Is_Loading_Completed == false && language_id == -1 && course_payment_type == -1)
             {
-                page_number = Course_DataFilter.Page_Number;
+                // A course type pages on its own sub-filter (0 there means page 1 is next), so
+                // another type starts at its own first page; all types (0) page on the entry.
+                page_number = course_type == 0 ? Course_DataFilter.Page_Number : Math.Max(1, Course_DataFilter.Shop_Course_Data_Sub_Filter_List.Where(x => x.Course_Type == course_type).FirstOrDefault()?.Page_Number ?? 1);
             }
             array_data = API_Manager.Get_Cources(course_type, Sub_Cat_ID, page_number, language_id, course_payment_type);
             try
@@ -570,9 +572,15 @@ namespace WelneNia
                                             .Is_Loading_Completed = true;
                                     }
                                 }
-                                else
+                                else if (course_type == 0)
                                 {
                                     Course_DataFilter.Page_Number++;
+                                }
+                                else
+                                {
+                                    Course_DataFilter.Shop_Course_Data_Sub_Filter_List.Where(x => x.Course_Type == course_type)
+                                        .FirstOrDefault()
+                                        .Page_Number = page_number + 1;
                                 }
                             }
                             else if ((array_data.data as List<Course_Data>).Count == 0 || array_data.limit > (array_data.data as List<Course_Data>).Count)

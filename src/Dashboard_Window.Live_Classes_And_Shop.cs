@@ -602,13 +602,14 @@ namespace WelneNia
                 Categories_Responce = API_Manager.Get_Master_Hit_Content();
                // The web-data request runs on every load, even when master content comes from the
                // cache. Only the first comma-separated domain is used: "d1,d2" becomes "d1/", or
-               // "d1webstaging/" in staging.
-               string domain = (API_Manager.Get_web_data_Content().data as Master_web_data).domain.Split(',')[0];
-                if (App.Staging)
+               // "d1webstaging/" in staging. Without web data (offline, or a failed request) the
+               // web address stays as it was.
+               string domain = (API_Manager.Get_web_data_Content().data as Master_web_data)?.domain?.Split(',')[0];
+                if (domain != null && App.Staging)
                 {
                     API_Manager.BASE_WEB_URL = domain + "webstaging/";
                 }
-                else
+                else if (domain != null)
                 {
                     API_Manager.BASE_WEB_URL = domain + "/";
                 }
@@ -619,12 +620,12 @@ namespace WelneNia
             {
                 Categories_Responce.status = true;
                 Categories_Responce.data = App.Cache_Management.Master_Hit_Content_Data;
-                string domain = (API_Manager.Get_web_data_Content().data as Master_web_data).domain.Split(',')[0];
-                if (App.Staging)
+                string domain = (API_Manager.Get_web_data_Content().data as Master_web_data)?.domain?.Split(',')[0];
+                if (domain != null && App.Staging)
                 {
                     API_Manager.BASE_WEB_URL = domain + "webstaging/";
                 }
-                else
+                else if (domain != null)
                 {
                     API_Manager.BASE_WEB_URL = domain + "/";
                 }

@@ -120,7 +120,10 @@ namespace WelneNia.Controls
             }
             catch (Exception)
             {
-                throw;
+                // A broker that cannot be reached leaves the composer hidden and locked, as in
+                // Chat_Control.
+                Compose_Area_Grid_Row.Height = new GridLength(0);
+                Is_Locked = true;
             }
         }
 

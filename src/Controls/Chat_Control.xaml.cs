@@ -337,6 +337,10 @@ namespace WelneNia.Controls
                             httpClient = new HttpClient();
                             mqttClient = new MqttClient(this.livechatdata.listenUrl);
                             mqttClient.MqttMsgPublishReceived += MqttClient_MqttMsgPublishReceived;
+                            // Clean session with a 60-second keep-alive, so no subscriptions or
+                            // queued messages survive a reconnect. A client subscribes only once
+                            // connected.
+                            mqttClient.Connect(Properties.Settings.Default.USER_ID, Properties.Settings.Default.Name, Properties.Settings.Default.CST_ID, true, 60);
                             // Chat messages are subscribed at QoS 0 (at most once). Room settings
                             // use QoS 2 (exactly once), so a lock or unlock is neither lost nor
                             // repeated.
@@ -349,15 +353,12 @@ namespace WelneNia.Controls
                                 mqttClient.Subscribe(new string[] { this.livechatdata.setting_node }, new byte[] { 2 });
                             }
 
-                            // Clean session with a 60-second keep-alive, so no subscriptions or
-                            // queued messages survive a reconnect.
-                            mqttClient.Connect(Properties.Settings.Default.USER_ID, Properties.Settings.Default.Name, Properties.Settings.Default.CST_ID, true, 60);
                             if (livechatdata.listenUrl != livechatdata.PublishUrl)
                             {
                                 mqttClientSetting = new MqttClient(livechatdata.PublishUrl);
                                 mqttClientSetting.MqttMsgPublishReceived += MqttClient_MqttMsgPublishReceived;
-                                mqttClientSetting.Subscribe(new string[] { this.livechatdata.setting_node }, new byte[] { 2 });
                                 mqttClientSetting.Connect(Properties.Settings.Default.USER_ID, Properties.Settings.Default.Name, Properties.Settings.Default.CST_ID, true, 60);
+                                mqttClientSetting.Subscribe(new string[] { this.livechatdata.setting_node }, new byte[] { 2 });
                             }
                             // This block runs on a thread-pool thread, so the composer and emoji
                             // column must be changed through the dispatcher.

@@ -106,8 +106,9 @@ namespace WelneNia.Models
                         API_Version_Data Version_Data = Version_Response.data as API_Version_Data;
                         // The baseline and Last_Change_Time advance only after a successful
                         // response; exceptions are swallowed, so a later call with the same time
-                        // retries.
-                        if (Version_Data.master != null)
+                        // retries. A baseline without master is only replaced, as there is
+                        // nothing to compare against.
+                        if (Version_Data.master != null && Change_Decting_Data.API_Version_Data?.master != null)
                         {
                             Change_API_Version_Data_According_To_Change_Master(Version_Data);
                         }

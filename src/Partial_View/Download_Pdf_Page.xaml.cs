@@ -106,9 +106,9 @@ namespace WelneNia.Partial_View
                                             webClient.DownloadProgressChanged += Client_DownloadProgressChanged;
 
                                             // The gate closes before the async call so the next
-                                            // tick cannot start a second transfer. It reopens only
-                                            // in Background_Converter_RunWorkerCompleted or when
-                                            // an item is found already on disk.
+                                            // tick cannot start a second transfer. It reopens in
+                                            // Background_Converter_RunWorkerCompleted, when an
+                                            // item is found already on disk, or when the start fails.
                                             Is_Free_To_Download = false;
                                             // Bytes go to a .temp sibling. File_Path itself
                                             // appears only after encryption, and its existence is
@@ -126,6 +126,8 @@ namespace WelneNia.Partial_View
 
                                             Downloader_to_remove = CurrentDownloader;
                                             Download_Collection.Children.Remove(Downloader_to_remove);
+                                            // Nothing started, so the gate reopens for the next item.
+                                            Is_Free_To_Download = true;
 
                                             // Leaving the loop right after Remove keeps the
                                             // foreach from continuing over the changed collection.
@@ -135,9 +137,11 @@ namespace WelneNia.Partial_View
                                 }
                                 else
                                 {
+                                    // The timer stops first, or its ticks would show the box
+                                    // again and again while it is open. Nothing was saved, so the
+                                    // same item is tried again when a download is next added.
+                                    Check_To_Start_Download_timer.Enabled = false;
                                     MessageBox.Show("No space Available");
-                                    // Returns before the checks below. Nothing was saved, so the
-                                    // same item is tried again on the next tick.
                                     return;
                                 }
 

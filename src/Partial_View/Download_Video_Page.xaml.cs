@@ -323,6 +323,8 @@ namespace WelneNia.Partial_View
 
                                             Downloader_to_remove = CurrentDownloader;
                                             Download_Collection.Children.Remove(Downloader_to_remove);
+                                            // Nothing started, so the gate reopens for the next item.
+                                            Is_Free_To_Download = true;
 
                                             // Leaving the loop right after Remove keeps the
                                             // foreach from continuing over the changed collection.
@@ -332,9 +334,11 @@ namespace WelneNia.Partial_View
                                 }
                                 else
                                 {
+                                    // The timer stops first, or its ticks would show the box
+                                    // again and again while it is open. Nothing was saved, so the
+                                    // same item is tried again when a download is next added.
+                                    Check_To_Start_Download_timer.Enabled = false;
                                     MessageBox.Show("No space Available");
-                                    // Returns before the checks below, so the same item is retried
-                                    // on the next tick.
                                     return;
                                 }
 
